@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour: both Unity callbacks are empty.
+/// </summary>
+public class CountrySelectCamera : MonoBehaviour {
+	void Start () {
+	}
+	
+	void Update () {
+	
+	}
+}

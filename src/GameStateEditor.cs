@@ -1,0 +1,6 @@
+/// <summary>
+/// Состояние для редактора уровня
+/// </summary>
+public class GameStateEditor : GameState
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Состояние в котором игра не запущена
+/// </summary>
+public class GameStateIdle : GameState
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+#if UNITY_ANDROID
+public class GoogleAdIgnore : MonoBehaviour
+{ }
+#endif
