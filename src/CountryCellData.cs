@@ -1,5 +1,3 @@
-using ML.Engine.BuiltIn;
-using ML.Engine.TextureCenter;
 
 public class CountryCellData
 {

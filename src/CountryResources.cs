@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Tool;
+using static Tool;
 using UnityEngine;
-using Convert = Tool.Convert;
 
 /// <summary>
 /// Per-country soldiers, farmers and food, kept in LandscapeCountryData. One turn runs as attack

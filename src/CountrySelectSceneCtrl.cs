@@ -1,8 +1,8 @@
 using System.Collections;
-using Tool;
+using static Tool;
 using UnityEngine;
 using UnityEngine.UI;
-using Screen = Tool.Screen;
+using Screen = UnityEngine.Screen;
 
 /// <summary>
 /// Scene for picking a starting country. _ready blocks button presses and new selections while a

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ModestTree;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -1,8 +1,7 @@
-using Tool;
+using static Tool;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;
-using ModestTree;
 
 public class CreationView : TouchClickDrag
 {

@@ -1,4 +1,3 @@
-using ModestTree;
 using UnityEngine;
 using System.Collections.Generic;
 

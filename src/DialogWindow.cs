@@ -4,7 +4,6 @@ using System.Text;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine;
-using ModestTree;
 using Debug = UnityEngine.Debug;
 
 public class DialogWindow : MonoBehaviour

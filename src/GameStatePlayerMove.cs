@@ -1,5 +1,4 @@
 using System.Collections;
-using LanreVel.Managers;
 using UnityEngine;
 
 public class GameStatePlayerMove : GameState

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Tool;
+using static Tool;
 using UnityEngine;
 
 /// <summary>
@@ -751,7 +751,7 @@ public class GameStateWar : GameState
 
 
 
-		yield return CameraCtrl.Instance.MoveAndZoomTo(wgA.AttackPivot, CameraCtrl.Instance.ZoomMin, allowUserControl: true);
+		yield return CameraCtrl.Instance.MoveAndZoomTo(wgA.AttackPivot, CameraCtrl.Instance.ZoomMin, canSkip: true);
 
 		yield return new WaitForSeconds(0.5f);
 		wgA.SetAttackIcon(wgA.AliveSoldierCount);
@@ -790,7 +790,7 @@ public class GameStateWar : GameState
 			yield return null;
 		}
 
-		yield return CameraCtrl.Instance.MoveAndZoomTo(fortCtrl.Pivot, CameraCtrl.Instance.ZoomMin, allowUserControl: true);
+		yield return CameraCtrl.Instance.MoveAndZoomTo(fortCtrl.Pivot, CameraCtrl.Instance.ZoomMin, canSkip: true);
 
 		yield return Game.MapDrawer.Icon.AnimateWar(fortCtrl.Pivot, fortCtrl.Power <= 0 ? true : false);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Tool;
 
 /// <summary>
 /// Grid cell with row, column and flat index. After InitGrid, Get returns the same shared instance

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Tool;
 
 /// <summary>
 /// Singleton GUI state machine. StateHandlers must hold exactly one handler for each GuiStates

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Tool;
+using static Tool;
 using UnityEngine.Events;
 
 /// <summary>

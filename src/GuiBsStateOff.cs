@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tool;
 
 /// <summary>
 /// Empty state that GuiBs uses as its initial handler.

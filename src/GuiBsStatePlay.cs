@@ -1,4 +1,4 @@
-using Tool;
+using static Tool;
 
 /// <summary>
 /// Main play screen. At most one panel opened through ShowWindow is visible; while one is open, the

@@ -1,4 +1,3 @@
-using Tool;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Game.Static;
+using static Game.Static;
 using UnityEngine;
 
 /// <summary>

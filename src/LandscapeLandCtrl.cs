@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Tool;
+using static Tool;
 using UnityEngine;
 
 /// <summary>

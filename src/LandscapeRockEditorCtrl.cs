@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Tool;
+using static Tool;
 using UnityEngine;
 using UnityEngine.UI;
-using Math = Tool.Math;
+using Math = System.Math;
 using Random = UnityEngine.Random;
 
 public class LandscapeRockEditorCtrl : LandscapeRockCtrl

@@ -1,4 +1,3 @@
-using Tool;
 
 /// <summary>
 /// A와 B의 <c>GridPoint2</c> 정보. 운반하기 위해 존재한다.

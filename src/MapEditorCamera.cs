@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Tool;
+using static Tool;
 
 public class MapEditorCamera : MonoBehaviour
 {

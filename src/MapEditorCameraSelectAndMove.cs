@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Game.Util;
 
 /// <summary>
 /// Per-frame mouse handling for the map view: the left button selects and drags rocks, the right

@@ -1,21 +1,4 @@
 using UnityEngine;
-using UnityEditor;
-using Game;
-using Game.Procedure;
-using Toolbox;
-using Ui.Panel;
-using Ui.UserData;
-using Game.Config;
-using Game.BattleCore;
-using Ui.Loading;
-using UtilDb.Battle;
-using Util.Constant;
-using Table;
-using Game.Util;
-using Game.Lobby.Http;
-using UI.BeiZhanReplayTips;
-using Ntreev.Library.Serialization;
-using DataModelSer;
 
 using System;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Game;
 
 /// <summary>
 /// This gui as much as possible must calls only public methods of classes: MapEditorRockMapCore and MapEditorRockMapIO

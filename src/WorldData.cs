@@ -1,6 +1,5 @@
 using System;
 using ProtoBuf;
-using Utils;
 
 /// <summary>
 /// Member numbers are the saved wire tags. Changing or reusing them breaks existing saves.
