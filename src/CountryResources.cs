@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using static Tool;
+using Math = System.Math;
+using Resources = UnityEngine.Resources;
 using UnityEngine;
 
 /// <summary>
@@ -79,8 +81,8 @@ public class CountryResources {
 
     public int Cs_Soldiers {
         get { return _data.SoldierCount; }
-        // The stored value is a short, so counts pass through Convert.GetShort.
-        private set { _data.SoldierCount = Convert.GetShort(value); }
+        // The stored value is a short, so counts pass through Tool.Convert.GetShort.
+        private set { _data.SoldierCount = Tool.Convert.GetShort(value); }
     }
 
     public int Cs_Foodstorage {
@@ -706,7 +708,7 @@ public class CountryResources {
     }
 
     private void Set_Cs_Farmers_Free(int value) {
-        _data.FarmerFreeCount = Convert.GetShort(value);
+        _data.FarmerFreeCount = Tool.Convert.GetShort(value);
     }
 
     private void Add_Cs_Farmers_Reserved(int value) {
@@ -720,7 +722,7 @@ public class CountryResources {
     }
 
     private void Set_Cs_Farmers_Reserved(int value) {
-        _data.FarmerReservedCount = Convert.GetShort(value);
+        _data.FarmerReservedCount = Tool.Convert.GetShort(value);
     }
 
     #endregion

@@ -2,7 +2,6 @@ using System.Collections;
 using static Tool;
 using UnityEngine;
 using UnityEngine.UI;
-using Screen = UnityEngine.Screen;
 
 /// <summary>
 /// Scene for picking a starting country. _ready blocks button presses and new selections while a
@@ -69,7 +68,7 @@ public class CountrySelectSceneCtrl : MonoBehaviour {
 
         Camera cam = CameraCtrl.Instance.CachedCamera;
         Vector2 camViewScale = new Vector2(cam.rect.width, cam.rect.height);
-        CameraCtrl.Instance.Init(Screen.GetZoomMaxFullMap(Game.MapCore.Size, camViewScale));
+        CameraCtrl.Instance.Init(Tool.Screen.GetZoomMaxFullMap(Game.MapCore.Size, camViewScale));
         // Centres the camera on the map at full zoom-out, so the whole map is visible.
         CameraCtrl.Instance.ForceSet(new Vector3((Game.MapCore.Size.column * 0.5f), (Game.MapCore.Size.row * 0.5f), -100));
         CameraCtrl.Instance.ForceSet(CameraCtrl.Instance.ZoomMax);

@@ -1,4 +1,5 @@
 using static Tool;
+using Resources = UnityEngine.Resources;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;

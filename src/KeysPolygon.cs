@@ -9,6 +9,9 @@ using UnityEngine;
 /// </summary>
 public class KeysPolygon
 {
+    // The bare ListPool calls below mean the Game.Static instance, not the type.
+    private static ListPool ListPool { get { return Game.Static.ListPool; } }
+
     /// <summary>
     /// A builder called with Center returns the full outline. Called with any other path type, it
     /// returns only the matching piece from its PolygonPart. Either way the result comes from

@@ -140,7 +140,7 @@ public abstract class LandscapeLandCtrl : LandscapeCtrl
 		{
 			borderList.AddRange(borders.Value);
 		}
-		Collection.RemoveDuplicates(ref borderList);
+		LandscapeRockEditorCtrl.RemoveDuplicates(ref borderList);
 		return borderList;
 	}
 
@@ -148,7 +148,7 @@ public abstract class LandscapeLandCtrl : LandscapeCtrl
 	{
 		// Throws KeyNotFoundException when the id is not a neighbour; check IsNeighbour first.
 		var list = new List<GridPoint2>(_borderListByNeighbourLandId[neigbourLandId]);
-		Collection.RemoveDuplicates(ref list);
+		LandscapeRockEditorCtrl.RemoveDuplicates(ref list);
 		return list;
 	}
 

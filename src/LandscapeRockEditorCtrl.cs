@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using static Tool;
 using UnityEngine;
 using UnityEngine.UI;
-using Math = System.Math;
 using Random = UnityEngine.Random;
 
 public class LandscapeRockEditorCtrl : LandscapeRockCtrl
@@ -38,12 +37,12 @@ public class LandscapeRockEditorCtrl : LandscapeRockCtrl
 	public bool SetImageScale(float scale)
 	{
 		// 크기 그대로면 바꾸지 않는다
-		if (Math.IsFloatEqual(scale, GetImageScale()))
+		if (Tool.Math.IsFloatEqual(scale, GetImageScale()))
 		{
 			return false;
 		}
 		// 0에 가깝다면 바꾸지 않는다
-		if (Math.IsFloatZero(scale))
+		if (Tool.Math.IsFloatZero(scale))
 		{
 			return false;
 		}
@@ -136,7 +135,7 @@ public class LandscapeRockEditorCtrl : LandscapeRockCtrl
 		View.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
 
 		// 관리용 데이터의 크기와 이미지의 크기 동기화, 없는 데이터는 새로 만들어 적용
-		if (Math.IsFloatZero(GetImageScale()))
+		if (Tool.Math.IsFloatZero(GetImageScale()))
 		{
 			// 최초 1회의 경우 새로 만들어 적용한다
 			var initVisiableHalfSize = GridPoint2.GridSize.column >> 2;

@@ -392,7 +392,7 @@ public class MapDrawerCountryName {
 
             for (var i = LENGTH_MIN; i < lenEachArray.Length; i++) {
                 if (lenEachArray[i] > 0) {
-                    arrayOfList[i] = managerOfListOfLine.Pop<LineV2S>(lenEachArray[i]);
+                    arrayOfList[i] = managerOfListOfLine.Pop(lenEachArray[i]);
                 }
             }
 

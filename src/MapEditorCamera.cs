@@ -1,6 +1,8 @@
 using UnityEngine;
 
 using static Tool;
+using Screen = UnityEngine.Screen;
+using Time = UnityEngine.Time;
 
 public class MapEditorCamera : MonoBehaviour
 {

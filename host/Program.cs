@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+
+// The start: does the Unity player's part. Registers the scenes and prefabs, loads the scene named
+// on the command line (default "_Main"), then reads commands from standard input, one a line, and
+// runs frames after each until the game is idle.
+static class Program
+{
+    const int FrameCap = 3000;
+
+    static int Main(string[] args)
+    {
+        Scenes.Register();
+        Prefabs.Register();
+        EngineHost.LoadScene(args.Length > 0 ? args[0] : "_Main");
+        RunUntilIdle();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            if (line == "quit") break;
+            try { Commands.Run(line); }
+            catch (Exception e) { Debug.LogException(e); }
+            RunUntilIdle();
+        }
+        return 0;
+    }
+
+    // At least one frame, then on while a scene load or a coroutine is pending, up to the cap.
+    static void RunUntilIdle()
+    {
+        var n = 0;
+        do EngineHost.Frame();
+        while (EngineHost.Busy && ++n < FrameCap);
+    }
+}

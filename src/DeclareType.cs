@@ -1,0 +1,5 @@
+public enum DeclareType
+{
+    War,
+    Peace
+}

@@ -1,0 +1,6 @@
+public enum DialogState
+{
+    WaitingToProcess,
+    Processing,
+    Done
+}

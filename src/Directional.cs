@@ -1,0 +1,8 @@
+public enum Directional
+{
+    None,
+    North,
+    South,
+    West,
+    East
+}

@@ -1,0 +1,7 @@
+public enum GuiStates
+{
+    Off,
+    Play,
+    War,
+    GameEnd
+}

@@ -1,0 +1,4 @@
+public interface IDebugGizmosItemData
+{
+    void Draw();
+}

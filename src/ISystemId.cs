@@ -1,0 +1,4 @@
+public interface ISystemId
+{
+    long SystemId { get; }
+}

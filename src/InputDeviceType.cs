@@ -1,0 +1,6 @@
+public enum InputDeviceType
+{
+    None,
+    Touch,
+    KeyAndMouse
+}
