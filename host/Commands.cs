@@ -28,6 +28,8 @@ static class Commands
             case "type": GUI.Type(a[0], string.Join(" ", a.Skip(1))); break;
             case "wait": for (int i = int.Parse(a[0]); i > 0; i--) EngineHost.Frame(); break;
             case "show": Show(); break;
+            case "map": Map(); break;
+            case "pause": EngineHost.SendPause(true); EngineHost.Frame(); EngineHost.SendPause(false); break;
             default: Console.WriteLine("error: unknown command '" + cmd + "'"); break;
         }
     }
@@ -82,7 +84,7 @@ static class Commands
     static void Click(string name)
     {
         var buttons = Find<Button>(name);
-        var button = buttons.FirstOrDefault(b => b.interactable);
+        var button = buttons.LastOrDefault(b => b.interactable); // the latest made is drawn on top
         if (button != null)
             button.onClick.Invoke();
         else if (buttons.Count > 0)
@@ -95,7 +97,7 @@ static class Commands
 
     static void Slide(string name, float value)
     {
-        var slider = Find<Slider>(name).FirstOrDefault();
+        var slider = Find<Slider>(name).LastOrDefault();
         if (slider == null) Console.WriteLine("error: no visible slider '" + name + "'");
         else slider.value = value;
     }
@@ -125,7 +127,7 @@ static class Commands
         if (to != null)
             for (int i = 1; i <= DragSteps; i++)
             {
-                Input.SetMousePosition(Vector2.Lerp(from, to.Value, (float)i / DragSteps));
+                Input.SetMousePosition(from + (to.Value - from) * ((float)i / DragSteps));
                 EngineHost.Frame();
             }
         Input.SetMouseButton(0, false);
@@ -158,7 +160,7 @@ static class Commands
             Send<IBeginDragHandler>(target, h => h.OnBeginDrag(e));
             for (int i = 1; i <= DragSteps; i++)
             {
-                var p = Vector2.Lerp(from, to.Value, (float)i / DragSteps);
+                var p = from + (to.Value - from) * ((float)i / DragSteps);
                 e.delta = p - e.position;
                 e.position = p;
                 Send<IDragHandler>(target, h => h.OnDrag(e));
@@ -175,6 +177,24 @@ static class Commands
             if (c is T h) call(h);
     }
 
+    // The map, top row first: each country's cells by its letter (as `show` lists them), water '~'.
+    static void Map()
+    {
+        if (Game.View == null || Game.World == null) { Console.WriteLine("error: no game"); return; }
+        var countries = Game.World.CountryCtrls.Select(c => c.LandId).ToList();
+        var size = Game.MapCore.Size;
+        for (int row = size.row - 1; row >= 0; row--)
+        {
+            var line = new char[size.column];
+            for (int col = 0; col < size.column; col++)
+            {
+                int id = Game.MapCore.GetLandId(row, col), i = countries.IndexOf(id);
+                line[col] = i >= 0 ? (char)('A' + i) : Game.World.IsWaterLandId(id) ? '~' : '.';
+            }
+            Console.WriteLine(row.ToString("D2") + " " + new string(line));
+        }
+    }
+
     static void Show()
     {
         Console.WriteLine("scene: " + Scenes.Current);
@@ -182,15 +202,18 @@ static class Commands
             if (Shown(t) && !string.IsNullOrEmpty(t.text))
                 Console.WriteLine("text " + t.name + ": " + t.text.Replace("\n", "\\n"));
         foreach (var label in GUI.DrawnLabels)
-            Console.WriteLine("gui: " + label);
+            Console.WriteLine("gui: " + label.Replace("\n", "\\n"));
         var buttons = Object.FindObjectsOfType<Button>().Where(b => Shown(b) && b.interactable).Select(b => b.name);
         Console.WriteLine("buttons: " + string.Join(" ", buttons));
+        foreach (var h in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b is IEventSystemHandler && b.isActiveAndEnabled))
+            Console.WriteLine("icon " + h.GetType().Name + " at " + (int)h.transform.position.x + " " + (int)h.transform.position.y);
         if (Game.View == null || Game.World == null) return;
         Console.WriteLine("turn: " + Game.Time.Turn + " state: " + Game.Fsm.State);
+        var letter = 'A';
         foreach (var c in Game.World.CountryCtrls)
         {
             var r = c.Resources;
-            Console.WriteLine((c == Game.World.Player ? "* " : "  ") + "land " + c.LandId + " " + c.LandName
+            Console.WriteLine((c == Game.World.Player ? "* " : "  ") + letter++ + " land " + c.LandId + " " + c.LandName
                 + " land=" + r.Get_Cs_Land() + " soldiers=" + r.Cs_Soldiers + " farmers=" + r.Get_Cs_Farmers()
                 + " food=" + r.Cs_Foodstorage);
         }

@@ -10,6 +10,8 @@ static class Program
 
     static int Main(string[] args)
     {
+        // GAME_SEED makes the game's random draws repeat from run to run.
+        if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SEED"), out var seed)) UnityEngine.Random.InitState(seed);
         Scenes.Register();
         Prefabs.Register();
         EngineHost.LoadScene(args.Length > 0 ? args[0] : "_Main");
@@ -24,15 +26,17 @@ static class Program
             try { Commands.Run(line); }
             catch (Exception e) { Debug.LogException(e); }
             RunUntilIdle();
+            if (EngineHost.QuitRequested) break;
         }
         return 0;
     }
 
-    // At least one frame, then on while a scene load or a coroutine is pending, up to the cap.
+    // Two frames at least (the second redraws IMGUI after a click), then on while a scene load or a
+    // coroutine is pending, up to the cap.
     static void RunUntilIdle()
     {
         var n = 0;
         do EngineHost.Frame();
-        while (EngineHost.Busy && ++n < FrameCap);
+        while ((++n < 2 || EngineHost.Busy) && n < FrameCap);
     }
 }

@@ -29,7 +29,6 @@ static class Scenes
         EventSystem();
         var scaler = Canvas("GuiMs");
         var root = scaler.transform;
-        var campaignBuy = Add<GuiMsPanelCampaignBuy>("PanelCampaignBuy", root);
         var campaignFull = Add<GuiMsPanelCampaignFull>("PanelCampaignFull", root);
         var customGame = Add<GuiMsPanelCustomGame>("PanelCustomGame", root);
         customGame.MapSizeButtons = Radios("MapSize", customGame.transform, SizeNames());
@@ -37,6 +36,7 @@ static class Scenes
         var settings = Add<GuiMsPanelSettings>("PanelSettings", root);
         settings.Music = Radios("BtnMusic", settings.transform, "On", "Off");
         var mainMenu = Add<GuiMsPanelMainMenu>("PanelMainMenu", root);
+        var campaignBuy = Add<GuiMsPanelCampaignBuy>("PanelCampaignBuy", root); // shown over the others
         Add<GuiMsApplicationVersion>("ApplicationVersion", root);
         var ms = root.gameObject.AddComponent<GuiMs>();
         ms.CanvasScaler = scaler;

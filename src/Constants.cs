@@ -134,9 +134,9 @@ public static class Constants
 
     public static class BattleMap
     {
-        public static Point2Int MAP_SMALL { get { return new Point2Int(16, 24); } }
-        public static Point2Int MAP_MEDIUM { get { return new Point2Int(24, 36); } }
-        public static Point2Int MAP_LARGE { get { return new Point2Int(32, 48); } }
+        public static Point2Int MAP_SMALL { get { return new Point2Int(48, 96); } }
+        public static Point2Int MAP_MEDIUM { get { return new Point2Int(64, 128); } }
+        public static Point2Int MAP_LARGE { get { return new Point2Int(80, 160); } }
     }
 
     public static class CampaignLevels
