@@ -10,25 +10,39 @@ static class Program
 
     static int Main(string[] args)
     {
-        // GAME_SEED makes the game's random draws repeat from run to run.
-        if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SEED"), out var seed)) UnityEngine.Random.InitState(seed);
-        Scenes.Register();
-        Prefabs.Register();
-        EngineHost.LoadScene(args.Length > 0 ? args[0] : "_Main");
-        RunUntilIdle();
+        Start(args.Length > 0 ? args[0] : "_Main");
         string line;
         while ((line = Console.ReadLine()) != null)
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
-            if (line == "quit") break;
-            try { Commands.Run(line); }
-            catch (Exception e) { Debug.LogException(e); }
-            RunUntilIdle();
-            if (EngineHost.QuitRequested) break;
+            if (line == "quit" || !Do(line)) break;
         }
         return 0;
+    }
+
+    // Registers the builders once, then loads the scene and runs it until idle.
+    internal static void Start(string scene)
+    {
+        // GAME_SEED makes the game's random draws repeat from run to run.
+        if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SEED"), out var seed)) UnityEngine.Random.InitState(seed);
+        if (Scenes.Current == null)
+        {
+            Scenes.Register();
+            Prefabs.Register();
+        }
+        EngineHost.LoadScene(scene);
+        RunUntilIdle();
+    }
+
+    // One command, then frames until idle; false once the game has quit.
+    internal static bool Do(string line)
+    {
+        try { Commands.Run(line); }
+        catch (Exception e) { Debug.LogException(e); }
+        RunUntilIdle();
+        return !EngineHost.QuitRequested;
     }
 
     // Two frames at least (the second redraws IMGUI after a click), then on while a scene load or a
