@@ -25,6 +25,7 @@ static class Commands
             case "tap": Pointer(Cell(a, 0), null); break;
             case "drag": Pointer(Cell(a, 0), Cell(a, 2)); break;
             case "slide": Slide(a[0], float.Parse(a[1], CultureInfo.InvariantCulture)); break;
+            case "scroll": Input.SetAxis("Mouse ScrollWheel", float.Parse(a[0], CultureInfo.InvariantCulture)); break;
             case "type": GUI.Type(a[0], string.Join(" ", a.Skip(1))); break;
             case "wait": for (int i = int.Parse(a[0]); i > 0; i--) EngineHost.Frame(); break;
             case "show": Show(); break;
@@ -205,10 +206,16 @@ static class Commands
             Console.WriteLine("gui: " + label.Replace("\n", "\\n"));
         var buttons = Object.FindObjectsOfType<Button>().Where(b => Shown(b) && b.interactable).Select(b => b.name);
         Console.WriteLine("buttons: " + string.Join(" ", buttons));
+        // A diplomacy dialog is told apart by its panel (its caption is art in the prefab).
+        foreach (var d in Object.FindObjectsOfType<GuiDialog>().Where(Shown))
+            Console.WriteLine("dialog: " + d.name);
         foreach (var h in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b is IEventSystemHandler && b.isActiveAndEnabled))
             Console.WriteLine("icon " + h.GetType().Name + " at " + (int)h.transform.position.x + " " + (int)h.transform.position.y);
         if (Game.View == null || Game.World == null) return;
         Console.WriteLine("turn: " + Game.Time.Turn + " state: " + Game.Fsm.State);
+        var cam = Cam;
+        if (cam != null)
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera: {0:0.#} {1:0.#} zoom {2:0.#}", cam.transform.position.x, cam.transform.position.y, cam.orthographicSize));
         var letter = 'A';
         foreach (var c in Game.World.CountryCtrls)
         {

@@ -26,7 +26,7 @@ static class Prefabs
         foreach (var spline in new[] { "BorderFort", "BorderSplineCountry", "BorderSplineWater", "BorderWaterGlow" })
             Prefab(spline, Spline);
         Prefab("BorderDottedLine", Comp<Image>);
-        Prefab("RockEditor", Comp<Image>);
+        Prefab("RockEditor", RockEditor);
         Prefab("EditorPlane", Mesh<MeshRenderer>);
         Prefab("IconAttack", Comp<IconAttack>);
         Prefab("IconDefense", Comp<IconDefense>);
@@ -81,6 +81,14 @@ static class Prefabs
         view.Model = Add<Image>("Model", view.transform);
         view.Model.sprite = Resources.Load<Sprite>("Textures/fort");
         return view.gameObject;
+    }
+
+    // The editor's rock image takes the pointer's rays, so a press on it selects and drags it.
+    static GameObject RockEditor()
+    {
+        var image = Add<Image>("Image");
+        image.raycastTarget = true;
+        return image.gameObject;
     }
 
     // Accept and Cancel sit in the Btns group that move mode shows and hides.

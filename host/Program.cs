@@ -19,6 +19,8 @@ static class Program
             Console.WriteLine("> " + line);
             if (line == "quit" || !Do(line)) break;
         }
+        // Closing the start is the player quitting: OnApplicationQuit is sent and PlayerPrefs saved.
+        if (!EngineHost.QuitRequested) { Application.Quit(); EngineHost.Frame(); }
         return 0;
     }
 

@@ -39,9 +39,8 @@ public class GuiBsStateGameEnd : GuiState
 			Title.text = LocalizationManager.Get("GuiGameOverTitle");
 			Message.text = LocalizationManager.Get("GuiGameOverDescription");
 		}
-		else if( Game.MarkEndType == MarkEndType.Timeout )
+		else if( Game.MarkEndType == MarkEndType.Victory )
 		{
-			// A timeout counts as a win and uses the win texts.
 			Title.text = LocalizationManager.Get("GuiWinTitle");
 			Message.text = LocalizationManager.Get("GuiWinDescription");
 		}

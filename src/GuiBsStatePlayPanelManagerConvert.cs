@@ -52,10 +52,9 @@ public class GuiBsStatePlayPanelManagerConvert : MonoBehaviour {
 		// farmers. A zero max gives interval 0, and that side then always maps to 0.
 		_soldiersInterval = _soldiersMax == 0 ? 0 : (float)_maxValue / (float)_soldiersMax;
 		_farmersInterval = _farmersMax == 0 ? 0 : (float)_maxValue / (float)_farmersMax;
-		// The value is set before the limits, so it may be clamped against the previous range.
-		Slider.value = resources.FarmersToSoldiers > 0 ? _soldiersInterval * -(float)resources.FarmersToSoldiers : _farmersInterval * (float)-resources.FarmersToSoldiers;
 		Slider.minValue = -_maxValue;
 		Slider.maxValue = _maxValue;
+		Slider.value = resources.FarmersToSoldiers > 0 ? _soldiersInterval * -(float)resources.FarmersToSoldiers : _farmersInterval * (float)-resources.FarmersToSoldiers;
 	}
 
 	void SetSoldiersToFarmers(float value) {

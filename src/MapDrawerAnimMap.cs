@@ -42,9 +42,9 @@ public class MapDrawerAnimMap
         _animKeySize = Game.MapCore.Size;
 
         // Fill buffer map with lastest ids of defender
-        for (int row = animBlock.BlockRowMin; row < animBlock.BlockRowMax; ++row)
+        for (int row = animBlock.BlockRowMin; row <= animBlock.BlockRowMax; ++row)
         {
-            for (int column = animBlock.BlockColumnMin; column < animBlock.BlockColumnMax; ++column)
+            for (int column = animBlock.BlockColumnMin; column <= animBlock.BlockColumnMax; ++column)
             {
                 GridPoint2 point = GridPoint2.Get(row, column);
                 Game.MapCore.SetLandIdInBufferMap(Game.MapCore.GetLandId(point), point);

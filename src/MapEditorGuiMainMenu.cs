@@ -114,6 +114,7 @@ public class MapEditorGuiMainMenu : MonoBehaviour
 
         GUILayout.Space(10);
         GuiBtnImport();
+        GuiBtnEditorRocks();
 
         GUILayout.Space(10);
         // セーブデータのロード

@@ -87,10 +87,8 @@ public class MapEditorMapCore : MonoBehaviour
 
         foreach (var countryData in countryDataList)
         {
-            // Each country gets one relationship entry per other country, all set to peace. The
-            // array is created with the final length and then Add is called on it; if Add appends,
-            // the result holds empty slots followed by the filled entries.
-            countryData.RelationshipArray = new CountryRelationshipData[countryDataList.Count - 1];
+            // Each country gets one relationship entry per other country, all set to peace.
+            countryData.RelationshipArray = new CountryRelationshipData[0];
             foreach (var countryData2 in countryDataList)
             {
                 if (countryData == countryData2) continue;
@@ -204,7 +202,7 @@ public class MapEditorMapCore : MonoBehaviour
         }
 
         var warningString = warning.ToString();
-        var message = "save file \"" + fileName + "\" to done";
+        var message = "save file \"" + (isGame == false || warningCount > 0 ? fileName : Constants.SAVES_FULLNAME) + "\" to done";
         // A plain editor export, or a game export that raised any warning, is written to the
         // chosen file name. Only a game export with no warnings goes to the fixed saves path, so a
         // map with problems never replaces that save.

@@ -125,12 +125,10 @@ public class MapEditorRockCore : MonoBehaviour
 		// 扩展的地图块大小
         Vector2 icon = MapEditorSceneCtrl.Instance.GuiEditorRock.Cursor;
         // 首尾行, 首尾列
-        int colStart = Mathf.FloorToInt(worldPos.x - icon.x * 0.5f) / this._data.PixelsPerUnit;
-        // The floor is divided by an integer, so negative positions round toward zero. Example: -3
-        // / 8 gives 0 rather than -1.
-        int colEnd = Mathf.FloorToInt(worldPos.x + icon.x * 0.5f) / this._data.PixelsPerUnit;
-        int rowStart = Mathf.FloorToInt(worldPos.y - icon.y * 0.5f) / this._data.PixelsPerUnit;
-        int rowEnd = Mathf.FloorToInt(worldPos.y + icon.y * 0.5f) / this._data.PixelsPerUnit;
+        int colStart = Mathf.FloorToInt((worldPos.x - icon.x * 0.5f) / this._data.PixelsPerUnit);
+        int colEnd = Mathf.FloorToInt((worldPos.x + icon.x * 0.5f) / this._data.PixelsPerUnit);
+        int rowStart = Mathf.FloorToInt((worldPos.y - icon.y * 0.5f) / this._data.PixelsPerUnit);
+        int rowEnd = Mathf.FloorToInt((worldPos.y + icon.y * 0.5f) / this._data.PixelsPerUnit);
         for (int col = colStart; col <= colEnd; col++)
         {
             for (int row = rowStart; row <= rowEnd; row++)

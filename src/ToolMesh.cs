@@ -89,9 +89,9 @@ public class ToolMesh {
         var size = Game.MapCore.Size;
         for (int i = 0; i < vertices.Count; i++) {
             var v = vertices[i];
-            // UVs run from 0 to 1 across the map: x over rows and y over columns. Example: a size
-            // of 100 by 50 maps (50,25) to (0.5,0.5).
-            uvs[i] = new Vector2(v.x/size.row, v.y/size.column);
+            // UVs run from 0 to 1 across the map: x over columns and y over rows. Example: a size
+            // of 100 rows by 50 columns maps (25,50) to (0.5,0.5).
+            uvs[i] = new Vector2(v.x/size.column, v.y/size.row);
         }
         return uvs;
     }

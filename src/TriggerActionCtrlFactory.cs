@@ -32,6 +32,7 @@ public static class TriggerActionCtrlFactory
         creators.Add(typeof(TAAddFarmersModel), () => new TAAddFarmersCtrl());
         creators.Add(typeof(TARemoveFarmersModel), () => new TARemoveFarmersCtrl());
         creators.Add(typeof(TAAddFoodModel), () => new TAAddFoodCtrl());
+        creators.Add(typeof(TARemoveFoodModel), () => new TARemoveFoodCtrl());
         creators.Add(typeof(TASetAIMultiplierDwModel), () => new TASetAIMultiplierDwCtrl());
         creators.Add(typeof(TASetAIMultiplierF2SModel), () => new TASetAIMultiplierF2SCtrl());
         creators.Add(typeof(TASetAIMultiplierAFModel), () => new TASetAIMultiplierAFCtrl());
@@ -43,8 +44,8 @@ public static class TriggerActionCtrlFactory
 
     public static TriggerActionCtrl Create(TriggerActionModel model)
     {
-        // Throws KeyNotFoundException for a model type with no creator; TARemoveFoodModel is
-        // serializable but has no entry here. A null model throws before the lookup.
+        // Throws KeyNotFoundException for a model type with no creator. A null model throws before
+        // the lookup.
         var triggerActionCtrl = CreatorByType[model.GetType()]();
         triggerActionCtrl.SetModel(model);
         return triggerActionCtrl;

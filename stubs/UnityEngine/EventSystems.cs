@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.EventSystems (no rendering): EventSystem, pointer event data and handler interfaces; raycasts hit no UI.
+// Stand-in for Unity's UnityEngine.EventSystems (no rendering): EventSystem, pointer event data and handler interfaces; raycasts hit only graphics marked raycastTarget.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -12,8 +12,19 @@ namespace UnityEngine.EventSystems
         private void OnEnable() { current = this; }
         private void OnDisable() { if (current == this) current = null; }
 
-        // Nothing is rendered, so no UI element is ever under the pointer.
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+        // Nothing is rendered: only graphics marked raycastTarget (the start marks them) are hit,
+        // when their rect holds the pointer as the main camera sees it.
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            var cam = Camera.main;
+            foreach (var g in Object.FindObjectsOfType<UI.Graphic>())
+            {
+                if (cam == null || !g.raycastTarget || !g.isActiveAndEnabled || !(g.transform is RectTransform rt)) continue;
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, eventData.position, cam, out var local);
+                if (rt.rect.Contains(local)) raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
+            }
+        }
     }
 
     public struct RaycastResult

@@ -49,7 +49,7 @@ namespace UnityEngine
         /// <summary>Queues a click for the next button drawn with this label.</summary>
         public static void Click(string label) { _clicks.Add(label); }
 
-        /// <summary>Queues text for the next field whose preceding label is name.</summary>
+        /// <summary>Queues text for the next field whose preceding label is name (or, for a field with no label, whose text is name).</summary>
         public static void Type(string name, string text) { _typed.Add(new KeyValuePair<string, string>(name, text)); }
 
         // Each frame has one OnGUI pass: a new frame forgets what the previous one drew.
@@ -75,7 +75,7 @@ namespace UnityEngine
         internal static string DrawTextField(string text)
         {
             Drawn(null);
-            int i = _typed.FindIndex(t => t.Key == _lastLabel);
+            int i = _typed.FindIndex(t => t.Key == _lastLabel || t.Key == text);
             if (i >= 0) { text = _typed[i].Value; _typed.RemoveAt(i); }
             Drawn(text);
             return text;

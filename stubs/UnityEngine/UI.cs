@@ -7,6 +7,8 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
+        // Off unless the start marks the graphic (EventSystem.RaycastAll hits only these).
+        public bool raycastTarget { get; set; }
     }
 
     public class MaskableGraphic : Graphic { }
