@@ -135,7 +135,7 @@ public class JobsMenuTests
         Game.Static.Level.Reset();
         StartMission1();
         Country("England").Resources.RemoveFarmersAndClamp(1000); // England falls in this war phase
-        var output = Play.Run(null, "click BtnEndTurn", "show", "click BtnOk", "click BtnCampaign", "show");
+        var output = Play.Run(null, "click BtnEndTurn", "tap 10 10", "show", "click BtnOk", "click BtnCampaign", "show");
         Assert.Contains("text Title: Mission completed", output);
         Assert.Contains("state: GameEnd", output);
         Assert.Contains("scene: _Main", output);

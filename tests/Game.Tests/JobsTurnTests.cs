@@ -116,7 +116,7 @@ public class JobsTurnTests
         Play.Run(null, "tap 40 20", "click BtnYes", "click BtnEndTurn", "tap 10 10");
         C(Normandy).Resources.AddSoldiers(300);
         C(Normandy).Policy.SetSoldiersToAttack(England, 300, GridPoint2.Get(15, 40));
-        output = Play.Run(null, "click BtnEndTurn", "show");
+        output = Play.Run(null, "click BtnEndTurn", "tap 10 10", "show");
         Assert.DoesNotContain(Game.World.CountryCtrls, c => c.LandId == England);
         Assert.Contains("text Title: Mission completed", output);
         Assert.True(Game.MarkEndType == MarkEndType.MissionCompleted && Game.Static.Saver.HasKey("ChampaignMission1"));
