@@ -24,11 +24,6 @@ public class RageSpline : MonoBehaviour
         return _points.Count;
     }
 
-    public Vector3 GetPosition(int index)
-    {
-        return _points[index].Position;
-    }
-
     public void AddPoint(int index, Vector3 position)
     {
         _points.Insert(index, new SplinePoint { Position = position });

@@ -4,10 +4,6 @@ namespace Soomla.Store
     public interface IStoreAssets
     {
         int GetVersion();
-        VirtualCurrency[] GetCurrencies();
-        VirtualGood[] GetGoods();
-        VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
     }
 
     public abstract class PurchaseType { }

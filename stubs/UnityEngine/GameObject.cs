@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
+    public enum PrimitiveType { Cube = 3 }
 
     public sealed class GameObject : Object
     {
@@ -48,10 +48,7 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (var t in new[] { req.m_Type0, req.m_Type1 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
-            }
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             return Attach(type);
         }
 

@@ -15,7 +15,7 @@ namespace UnityEngine
 
     public sealed class GUILayoutOption { }
 
-    public enum EventType { Repaint = 7, Layout = 8, Ignore = 11 }
+    public enum EventType { Repaint = 7, Ignore = 11 }
 
     public class Event
     {

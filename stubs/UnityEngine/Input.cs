@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input and Touch: the start sets the mouse, touches and axes between frames;
+// Stand-in for Unity's Input and Touch: the start sets the mouse and axes between frames;
 // a button counts as "down"/"up" in the first frame after it changed. Axis values last one frame.
 using System.Collections.Generic;
 
@@ -22,7 +22,6 @@ namespace UnityEngine
 
         public static void SetMousePosition(Vector3 position) { mousePosition = position; }
         public static void SetMouseButton(int button, bool down) { buttons[button] = down; }
-        public static void SetTouches(params Touch[] touches) { _touches = touches; }
         public static void SetAxis(string name, float value) { axes[name] = value; }
 
         public static Vector3 mousePosition { get; private set; }

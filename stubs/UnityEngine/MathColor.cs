@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Color (floats 0..1) and Color32 (bytes), with the conversions.
+// Stand-in for Unity's UnityEngine.Color (floats 0..1) and Color32 (bytes).
 using System;
 using System.Globalization;
 
@@ -12,7 +12,6 @@ namespace UnityEngine
         public float a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
@@ -20,21 +19,6 @@ namespace UnityEngine
         public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
         // Unity's yellow is not pure (1, 1, 0).
         public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
-
-        // As in Unity: == is approximate (squared distance of the four channels below 1e-10).
-        public static bool operator ==(Color l, Color r)
-        {
-            float dr = l.r - r.r, dg = l.g - r.g, db = l.b - r.b, da = l.a - r.a;
-            return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
-        }
-        public static bool operator !=(Color l, Color r) { return !(l == r); }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
-        private static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
 
         public bool Equals(Color other) { return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a); }
         public override bool Equals(object other) { return other is Color && Equals((Color)other); }
@@ -54,11 +38,6 @@ namespace UnityEngine
         public byte a;
 
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-        public static implicit operator Color(Color32 c)
-        {
-            return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        }
 
         public override string ToString()
         {

@@ -25,7 +25,6 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
