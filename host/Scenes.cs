@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using static Build;
 
 // The scenes' objects with the project's components. Engine-typed fields (Button, Text, Slider, ...)
@@ -102,6 +103,12 @@ static class Scenes
         eco.Solders = EconomyInfo("Solders", eco.transform);
         eco.Farmers = EconomyInfo("Farmers", eco.transform);
         eco.Food = EconomyInfo("Food", eco.transform);
+        // The popup starts on the stats frame, as SetFrame(false) leaves it; the news text is in its panel.
+        eco.NewsStatsWindowFrame = Go("NewsStatsWindowFrame", eco.transform);
+        eco.NewsPanel = Go("NewsPanel", eco.transform);
+        eco.News = Add<Text>("News", eco.NewsPanel.transform);
+        eco.NewsStatsWindowFrame.SetActive(false);
+        eco.NewsPanel.SetActive(false);
         play.EconomyStatsWindow = eco;
         play.CreationWindow = Add<GuiBsStatePlayPanelCreation>("PanelCreation", t);
         play.OptionsWindow = Add<GuiBsStatePlayPanelOptions>("PanelOptions", t);

@@ -89,6 +89,7 @@ public static class Game
         gameData.TriggerData = new TriggerSystemData(Static.ConfigDb.GetConfig<ConfigLevel>(levelId));
         GridPoint2.InitGrid(gameData.WorldData.MapSize.row, gameData.WorldData.MapSize.column);
         yield return Load(gameData);
+        DrawPlayerMaterial();
     }
 
     public static IEnumerator LoadGameFromFile(string path)
@@ -96,11 +97,13 @@ public static class Game
         GameData gameData = Tool.Serializer.DeserializeFromFile<GameData>(path);
         GridPoint2.InitGrid(gameData.WorldData.MapSize.row, gameData.WorldData.MapSize.column);
         yield return Load(gameData);
+        DrawPlayerMaterial();
     }
 
     /// <summary>
     /// Generates a world of the size and country count chosen in MainGameSettings, behind the
-    /// loading screen: generation fills it to 80%, building the game to 100%.
+    /// loading screen: generation fills it to 80%, building the game to 100%. The player's overlay
+    /// waits for the country select's Start.
     /// </summary>
     public static IEnumerator CreateNewGame()
     {
@@ -150,7 +153,6 @@ public static class Game
         World.Init(ctrls, worldData.PlayerLandId);
 
         MapDrawer.MainMap.CreateMap();
-        DrawPlayerMaterial();
         MapDrawer.Border.CreateBorderCountries();
         MapDrawer.Border.CreateBorderWater();
         yield return MapDrawer.CountryName.CreateNames();

@@ -42,7 +42,7 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
-        public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
+        public Quaternion localRotation { get { return _localRotation; } set { _localRotation = Normalize(value); } }
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
 
         public Vector3 position
@@ -54,7 +54,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
-            set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
+            set { _localRotation = _parent == null ? Normalize(value) : Quaternion.Inverse(_parent.rotation) * Normalize(value); }
         }
 
         public Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
@@ -81,6 +81,13 @@ namespace UnityEngine
         }
 
         private static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+
+        // As the engine does with a rotation it is given: made unit length, a zero one the identity.
+        private static Quaternion Normalize(Quaternion q)
+        {
+            float m = (float)System.Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+            return m < 1e-6f ? Quaternion.identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
+        }
 
         // Cloning copies the local values (value-typed fields) of this transform.
         internal void CopyLocal(Transform from)

@@ -77,7 +77,11 @@ public class JobsBattleTests
     public void CountrySelectTapMakesTheCountryThePlayersAndStartSavesIt()
     {
         NoSave();
-        var output = Play.Run("_Main", "click BtnCustomGame", "click BtnGenerate", "tap 10 40", "show", "click BtnStart", "show");
+        var output = Play.Run("_Main", "click BtnCustomGame", "click BtnGenerate", "tap 10 40", "show");
+        Func<LandscapeCountryCtrl[]> overlaid = () => Game.World.CountryCtrls.Where(c => ((LandscapeCountryView)c.View).CachedMeshRenderer.materials.Length > 1).ToArray();
+        Assert.Empty(overlaid()); // the player's overlay waits for Start
+        output += Play.Run(null, "click BtnStart", "show");
+        Assert.Equal(new[] { Game.World.Player }, overlaid());
         // Its name gives way to the player's mark, and the old player's name comes back.
         Assert.Contains("text CountryName: Normandy", output);
         Assert.Contains("text Burgundy: Burgundy", output);
@@ -117,6 +121,7 @@ public class JobsBattleTests
         // The soldiers came at the turn's end; the stats popup then counted up to the new figures.
         Assert.Equal("8", PlayState.EconomyStatsWindow.Solders.Text.text);
         Assert.Equal(player.Resources.Get_Cs_Farmers().ToString(), PlayState.EconomyStatsWindow.Farmers.Text.text);
+        Assert.False(PlayState.EconomyStatsWindow.NewsPanel.activeSelf); // no starvation, no news
         Assert.True(player.Policy.IsDeclarePeace(Country("Flanders").LandId));
     }
 

@@ -89,6 +89,9 @@ public class JobsEditorTests
         var rock = Tool.Serializer.DeserializeFromFile<GameData>(Map("r")).WorldData.LandscapeDataArray.OfType<LandscapeRockData>().Single();
         Assert.Equal(("rock_01", new Point2Int(10, 20), 0.5f, 90), (rock.ConfigId, rock.Pivot, rock.ImageScale, rock.ImageRotate));
         Assert.NotEmpty(rock.MapLineDataArray);
+        // Turned a quarter about its pivot, the square's cells lie right of it (unturned: cols 12-27).
+        var cols = rock.MapLineDataArray.SelectMany(l => l.SegmentArray).SelectMany(g => new int[] { g.ColumnStart, g.ColumnEnd });
+        Assert.Equal((20, 35), (cols.Min(), cols.Max()));
 
         // A file whose rock lies off the grid loads from the menu and warns on export.
         var data = Tool.Serializer.DeserializeFromFile<GameData>(Map("r"));
