@@ -228,9 +228,9 @@ public class CameraCtrl : MonoBehaviour
             if (workingPos)
             {
                 this.ForceSetInner(Vector3.Lerp(startPos, targetPos.Value, time01));
-                // A target outside the map gets clamped and may never come within 0.01 of it. The
-                // check is on the clamped position, so the loop then only ends by skipping.
-                if (Vector3.Distance(this.CachedTransform.position, targetPos.Value) < 0.01f)
+                // A target outside the map is clamped, so the position is checked against the
+                // clamped target.
+                if (Vector3.Distance(this.CachedTransform.position, this.GetClamp(targetPos.Value)) < 0.01f)
                 {
                     this.ForceSetInner(targetPos.Value);
                     workingPos = false;
@@ -239,9 +239,9 @@ public class CameraCtrl : MonoBehaviour
             if (workingZoom)
             {
                 this.ForceSetInner(Mathf.Lerp(startZoom, targetZoom.Value, time01));
-                // The same applies to zoom: the target must lie within ZoomMin..ZoomMax for the
-                // loop to end without skipping.
-                if (Mathf.Abs(this.Zoom - targetZoom.Value) < 0.01f)
+                // The same applies to zoom: it is checked against the target clamped to
+                // ZoomMin..ZoomMax.
+                if (Mathf.Abs(this.Zoom - this.GetClamp(targetZoom.Value)) < 0.01f)
                 {
                     this.ForceSetInner(targetZoom.Value);
                     workingZoom = false;

@@ -147,7 +147,7 @@ public class DialogWindow : MonoBehaviour
 				{
 					// Colour tags are inserted as a single unit so that the rich text is never
 					// left with an open tag; this needs a matching closing tag after i.
-					if (workingDialogData.Message[i] == '<' && workingDialogData.Message.Substring(i, TAG_COLOR_START.Length) == TAG_COLOR_START)
+					if (workingDialogData.Message[i] == '<' && string.CompareOrdinal(workingDialogData.Message, i, TAG_COLOR_START, 0, TAG_COLOR_START.Length) == 0)
 					{
 						int colorEndIndex = workingDialogData.Message.IndexOf(TAG_COLOR_END, i) + TAG_COLOR_END.Length;
 						str.Insert(str.Length - 1, workingDialogData.Message.Substring(i, colorEndIndex - i));

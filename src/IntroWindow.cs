@@ -41,7 +41,6 @@ public class IntroWindow : MonoBehaviour
     {
         if (UnityEngine.Input.GetMouseButtonUp(0))
         {
-            // Never reset, so one tap also skips the hold of every later message in the queue.
             _forceFinishTyping = true;
         }
     }
@@ -64,6 +63,7 @@ public class IntroWindow : MonoBehaviour
         {
             IntroData workingDialogData = _dataQueue.Dequeue();
             workingDialogData.SetState(DialogState.Processing);
+            _forceFinishTyping = false;
 
 
             _textLabel.text = workingDialogData.Message;

@@ -119,9 +119,8 @@ public class MapDrawerBorder {
         }
 
         var border = this.GetBorderCountries(csid1, csid2);
-        // The lookup result is dereferenced right after the log, so a pair with no stored border
-        // ends in a null reference here.
-        if (border == null) { LogUtils.Wtf($"csid1={csid1} csid2={csid2}"); }
+        // A pair with no stored border is logged and has no dots to recolour.
+        if (border == null) { LogUtils.Wtf($"csid1={csid1} csid2={csid2}"); return; }
         if (border.IsWar) { return; }
 
         border.IsWar = true;
@@ -133,7 +132,7 @@ public class MapDrawerBorder {
         }
 
         var border = this.GetBorderCountries(csid1, csid2);
-        if (border == null) { LogUtils.Wtf($"csid1={csid1} csid2={csid2}"); }
+        if (border == null) { LogUtils.Wtf($"csid1={csid1} csid2={csid2}"); return; }
         if (!border.IsWar) { return; }
 
         border.IsWar = false;
@@ -260,9 +259,9 @@ public class MapDrawerBorder {
     private void CreateBorderWater(int csid, int neighbourCsid, Line[] borderLines) {
         BorderWater border = this.GetBorderWater(csid, neighbourCsid);
         if (border != null) {
-            // Only the spline objects are pooled here; GlowTransforms from the previous build are
-            // overwritten below without being returned to the pool.
+            // Both the spline and the glow objects of the previous build go back to the pool.
             this.DestroyLine(border.SplineTransforms);
+            this.DestroyLine(border.GlowTransforms);
 
             border.Lines = borderLines;
         } else {

@@ -80,6 +80,14 @@ public class JobsBattleTests
         var output = Play.Run("_Main", "click BtnCustomGame", "click BtnGenerate", "tap 10 40", "show");
         Func<LandscapeCountryCtrl[]> overlaid = () => Game.World.CountryCtrls.Where(c => ((LandscapeCountryView)c.View).CachedMeshRenderer.materials.Length > 1).ToArray();
         Assert.Empty(overlaid()); // the player's overlay waits for Start
+        // Water borders rebuild in place, their old lines back in the pool; a pair with no border has none to colour.
+        UnityEngine.Transform lines = Game.CanvasWorldSpace.Foreground.CanvasView.BordersView.CachedTransform;
+        int drawn = lines.childCount;
+        Game.MapDrawer.Border.RefreshBorderWater(Game.World.LandscapeWaterCtrl.LandId);
+        Assert.Equal(drawn, lines.childCount);
+        var apart = Game.World.CountryCtrls.First(c => c != Game.World.Player && !c.IsNeighbour(Game.World.Player.LandId));
+        Game.MapDrawer.Border.DrawDottedLineOfRed(apart.LandId, Game.World.Player.LandId);
+        Game.MapDrawer.Border.DrawDottedLineOfBlack(apart.LandId, Game.World.Player.LandId);
         output += Play.Run(null, "click BtnStart", "show");
         Assert.Equal(new[] { Game.World.Player }, overlaid());
         // Its name gives way to the player's mark, and the old player's name comes back.
@@ -155,6 +163,10 @@ public class JobsBattleTests
             Regex.Matches(output, "camera: (.*)").Select(m => m.Groups[1].Value));
         Assert.Equal(CameraCtrl.Instance.ZoomMax, CameraCtrl.Instance.Zoom);
         Assert.False(CameraCtrl.Instance.IsBlackScreen());
+        // A tween to a zoom past the limits (the war phase's 0 with no player) ends at the limit.
+        CameraCtrl.Instance.ZoomTo(0);
+        Play.Run(null, "wait 30");
+        Assert.False(CameraCtrl.Instance.IsWorking);
     }
 
     [Fact]

@@ -264,8 +264,15 @@ public class JobsTurnTests
         Act(M<TASetLandModel>("SenderName", "Wales", "ReceiverName", "Scotland"));
         Assert.True(C(Scotland).Resources.Get_Cs_Land() == 1152 + 504 && Game.World.CountryCtrls.All(c => c.LandId != Wales));
         var intro = Act(M<TAShowIntroModel>("MessageKey", "NormanIntro")); // no delay: it waits for a tap
+        var next = Act(M<TAShowIntroModel>("MessageKey", "IntroLevelIntro1")); // queued: it waits for a tap of its own
         Assert.Contains("text _textLabel: " + LocalizationManager.Get("NormanIntro"), Play.Run(null, "show", "tap 10 10"));
-        Assert.False(intro.Work);
+        Assert.Contains("text _textLabel: " + LocalizationManager.Get("IntroLevelIntro1"), Play.Run(null, "show", "tap 10 10"));
+        Assert.False(intro.Work || next.Work);
+        // A dialog's text with '<' near its end types out whole and closes on OK.
+        var dialog = new DialogData { Title = "Odds", Message = "England 2 <3" };
+        DialogWindow.Show(dialog);
+        Assert.Contains("text TextLabel: England 2 <3", Play.Run(null, "wait 1", "show", "click BtnOk"));
+        Assert.Equal(DialogState.Done, dialog.State);
         // (Dialogs, the mission's end mark and its completed key: see the campaign test.)
         Act(M<TAEndTurnModel>("NextGameState", GameStates.GameEnd));
         Act(M<TASetPlayerCountryModel>("CountryName", "Scotland"));
