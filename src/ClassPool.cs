@@ -193,13 +193,13 @@ public class ClassPool
         private T[] _itemArray = new T[0];
         private int _itemIndex;
         /// <summary>
-        /// Only allocated when debug and stack traces are both enabled; null means tracking is off.
+        /// Only allocated in debug builds; null means tracking is off.
         /// </summary>
         private readonly Dictionary<T, Info> _infoByItem;
 
         public Manager()
         {
-            if (Constants.DEBUG && STACK_TRACE_ENABLED)
+            if (Constants.DEBUG)
             {
                 _infoByItem = new Dictionary<T, Info>();
             }
@@ -271,7 +271,7 @@ public class ClassPool
 
         public override Dictionary<object, Info> GetStatus()
         {
-            // Relies on _infoByItem being non-null, so it only works with tracking enabled.
+            // Relies on _infoByItem being non-null, so it only works in debug builds.
             Dictionary<object, Info> dict = new Dictionary<object, Info>(_infoByItem.Count);
             foreach (KeyValuePair<T, Info> pair in _infoByItem)
             {

@@ -214,7 +214,7 @@ public class DebugGizmos : MonoBehaviour
 	public void CreateWireDisk(Color color, Vector3 diskCenter, Vector3 diskNormal, float diskRadius, int groupId = ID_COMMON)
 	{
 		if(_dontCreateItems) return;
-		var data = new DebugGizmosItemDiskSolid
+		var data = new DebugGizmosItemDiskWire
 		{
 			DiskCenter		= diskCenter,
 			DiskNormal		= diskNormal,

@@ -65,8 +65,10 @@ public class GoogleSheet : IXmlSerializable
 			GoogleTable table = new GoogleTable();
 			TableList.Add(table);
 
+			// A table with no rows is written self-closed, with no end tag to consume.
+			bool tableWasEmpty = reader.IsEmptyElement;
 			reader.Read();
-			while(reader.NodeType != XmlNodeType.EndElement && safeLoopCount++ < 200)
+			while(!tableWasEmpty && reader.NodeType != XmlNodeType.EndElement && safeLoopCount++ < 200)
 			{
 				GoogleRow row = new GoogleRow();
 				table.RowList.Add(row);
@@ -85,7 +87,8 @@ public class GoogleSheet : IXmlSerializable
 				reader.Read();
 			}
 
-			reader.Read();
+			if(!tableWasEmpty)
+				reader.Read();
 		}
 	}
 	

@@ -105,8 +105,8 @@ public class HashsetPool
     }
 
     /// <summary>
-    /// Compares against a GetDebugStatus snapshot and logs sets whose in/out state changed, plus
-    /// sets created since then that are still out. The snapshot is consumed and nulled. Outside
+    /// Compares against a GetDebugStatus snapshot and logs sets taken out of the pool since then,
+    /// plus sets created since then that are still out. The snapshot is consumed and nulled. Outside
     /// debug builds it must already be null.
     /// </summary>
     public void CheckAndClearDebugStatus(ref Dictionary<Type, Dictionary<object, Info>> status)
@@ -223,7 +223,7 @@ public class HashsetPool
                 {
                     if ((object)kvp.Key == objects[i])
                     {
-						if (kvp.Value.InPool != status[objects[i]].InPool)
+						if (!kvp.Value.InPool && status[objects[i]].InPool)
 						{
 							sb.AppendLine("old Hashset<" + typeof(T) + ">(" + kvp.Key.Count + ") is out of pool");
 						}

@@ -70,7 +70,7 @@ public class TimeSystem
 
     /// <summary>
     /// A scale of zero pauses the game. If a listener throws, the scale falls back to zero and
-    /// listeners run once more.
+    /// listeners run once more; a throw at zero is only logged.
     /// </summary>
     public void SetTimeScale(float scale)
     {
@@ -83,7 +83,7 @@ public class TimeSystem
         catch (Exception e)
         {
             Debug.LogWarning("EXCEPTION: msg=" + e.Message + "\nstackTrace=" + e.StackTrace);
-            SetTimeScale(0);
+            if (scale != 0) SetTimeScale(0);
         }
     }
 

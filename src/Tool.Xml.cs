@@ -70,7 +70,7 @@ public class ToolXml {
 
     /// <summary>
     /// A new XmlSerializer is built for each call, and a failed first attempt is logged before a
-    /// second attempt is made on the same reader.
+    /// second attempt is made on a new reader of the same node.
     /// </summary>
     public object Deserialize(XmlNode xmlNode, System.Type type) {
         if (xmlNode == null) {
@@ -92,9 +92,9 @@ public class ToolXml {
         }
         if (isException) {
             UnityEngine.Debug.LogWarning("Try again");
-            // The second attempt reads from a reader the first attempt has already advanced, and
-            // any exception it throws propagates to the caller.
-            result = ser.Deserialize(xmlReader);
+            // The second attempt reads the node from its start again, and any exception it throws
+            // propagates to the caller.
+            result = ser.Deserialize(new XmlNodeReader(xmlNode));
         }
         return result;
     }

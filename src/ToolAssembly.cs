@@ -15,10 +15,10 @@ public class ToolAssembly
     /// </summary>
     private const BindingFlags BINDING_FLAGS_PUBLIC = BindingFlags.DeclaredOnly|BindingFlags.Public|BindingFlags.Static|BindingFlags.Instance;
     /// <summary>
-    /// Without DeclaredOnly, FlattenHierarchy also returns public static members inherited from
-    /// base types.
+    /// DeclaredOnly here too: the walk up the BaseType chain already reaches the public static
+    /// members inherited from base types.
     /// </summary>
-    private const BindingFlags BINDING_FLAGS_PUBLIC_STATIC = BindingFlags.Public|BindingFlags.Static|BindingFlags.FlattenHierarchy;
+    private const BindingFlags BINDING_FLAGS_PUBLIC_STATIC = BindingFlags.DeclaredOnly|BindingFlags.Public|BindingFlags.Static;
 
     //////////////////////////////////////////////////////////////////////
 

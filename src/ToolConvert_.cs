@@ -70,19 +70,23 @@ public partial class ToolConvert
                 break;
             int end = Tool.String.IndexOf(sb, '}', start + 1);
             if (end == -1)
+            {
                 LogUtils.Wtf(sb);
-            // The scan resumes at the start of the inserted text, not after it. Characters in the
-            // inserted value are therefore searched too.
-            current = start;                
+                break;
+            }
+            // The scan resumes after the braced name, or after the text inserted for it, so an
+            // unknown name stays as it is and the inserted value is not searched.
+            current = end + 1;
             string fieldToReplace = sb.Substring(start + 1, end - start - 1);
             int i;
             for (i = 0; i < fieldList.Count; ++i)
             {
                 if (fieldList[i].Name == fieldToReplace)
                 {
-                    object v = fieldList[i].GetValue(data);
+                    string v = "<color=#00ff00ff>" + fieldList[i].GetValue(data) + "</color>";
                     sb.Remove(start, end - start + 1);
-                    sb.Insert(start, "<color=#00ff00ff>" + v + "</color>");
+                    sb.Insert(start, v);
+                    current = start + v.Length;
                     break;
                 }
             }
@@ -147,7 +151,7 @@ public partial class ToolConvert
 
     public float ToFloat(string str)
     {
-        return Single.Parse(str);
+        return Single.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public bool TryParseToFloat(string str, out float result, bool showErrorMsg = false)
@@ -169,8 +173,9 @@ public partial class ToolConvert
     public string ToString(float val)
     {
         // Keeps at most five decimals and drops trailing zeros: 1.5f gives "1.5" and 0.1234567f
-        // gives "0.12346". Both this and Single.Parse use the current culture.
-        return String.Format("{0:0.#####}", val);
+        // gives "0.12346". Both this and ToFloat use the invariant culture (a '.' decimal point),
+        // so the ',' between a vector's values stays the only comma.
+        return String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.#####}", val);
     }
 
     public int ToInt(string str)

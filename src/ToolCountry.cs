@@ -313,10 +313,9 @@ public class ToolCountry
             }
 
             List<GridPoint2> waterCellList = new List<GridPoint2>();
-            // All water territories are merged into one landscape entry. After countries were
-            // dropped, territoryArrayOfCellList is shorter, so index countryCount can point past
-            // the water entries.
-            for (int t = countryCount; t < territoryCount; t++)
+            // All water territories are merged into one landscape entry. They follow the surviving
+            // countries, whose count drops with each dropped country.
+            for (int t = countryDataArray.Length; t < territoryArrayOfCellList.Length; t++)
             {
                 waterCellList.AddRange(territoryArrayOfCellList[t]);
             }

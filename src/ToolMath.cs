@@ -185,6 +185,9 @@ public class ToolMath {
         }
         
         var indexes = GetConvexPolygonIndexes(vertices);
+        if (indexes == null) {
+            return null;
+        }
         var result = new Transform[indexes.Length];
         for (int i = 0; i < indexes.Length; i++) {
             result[i] = transforms[indexes[i]];
@@ -204,6 +207,9 @@ public class ToolMath {
         }
         
         var indexes = GetConvexPolygonIndexes(points);
+        if (indexes == null) {
+            return null;
+        }
         var result = new Vector3[indexes.Length];
         for (int i = 0; i < indexes.Length; i++) {
             result[i] = points[indexes[i]];
@@ -521,13 +527,8 @@ public class ToolMath {
             randomPoint1 = 1 - randomPoint1;
         }
         Vector2 vector0To1 = vertex1 - vertex0;
-        // The y offsets are zeroed, so the result varies only in x and keeps vertex0's x with y
-        // set to 0.
-        vector0To1.y = 0;
         Vector2 vector0To2 = vertex2 - vertex0;
-        vector0To2.y = 0;
         Vector2 randomPoint = vertex0 + randomPoint0*vector0To1 + randomPoint1*vector0To2;
-        randomPoint.y = 0;
         return randomPoint;
     }
 
@@ -740,10 +741,14 @@ public class ToolMath {
                     intersectionPoint1 = segmentPoint0 + distance1 * segmentVector;
                 }
                 else {
-                    intersectionPoint0 = intersectionPoint1 = segmentPoint0 + distance0 * segmentVector;
+                    // Entered only: the far end (distance1 = 1) lies inside.
+                    intersectionPoint0 = segmentPoint0 + distance0 * segmentVector;
+                    intersectionPoint1 = segmentPoint0 + distance1 * segmentVector;
                 }
             } else {
-                intersectionPoint0 = intersectionPoint1 = segmentPoint0 + distance1 * segmentVector;
+                // Left only: the near end (distance0 = 0) lies inside.
+                intersectionPoint0 = segmentPoint0 + distance0 * segmentVector;
+                intersectionPoint1 = segmentPoint0 + distance1 * segmentVector;
             }
         }
         else {

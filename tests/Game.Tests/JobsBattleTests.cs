@@ -138,6 +138,10 @@ public class JobsBattleTests
     {
         var output = NewGame("click BtnFort", "show", "click BtnYes", "show", "drag 48 24 80 20", "click BtnAccept", "show");
         Assert.Contains("text TextLabel: Build a fort? It takes <color=#00ff00ff>10</color> farmers and <color=#00ff00ff>2</color> turns", output);
+        // A braced word that names no field of the fort stays as it is; the fields after it are filled.
+        var text = System.Threading.Tasks.Task.Run(() => Tool.Convert.DecodeRichText("{Farmers}: {FarmersToBuild}", Game.Static.ConfigDb.GetConfig<ConfigFort>("f01")));
+        Assert.True(text.Wait(5000));
+        Assert.Equal("{Farmers}: <color=#00ff00ff>10</color>", text.Result);
         Assert.Contains("icon CreationView at 48 24", output);
         Assert.Contains("icon LandscapeFortView at 80 20", output);
         Assert.Contains("text UpgradingLabel: 0%", output);

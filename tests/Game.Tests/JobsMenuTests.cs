@@ -227,11 +227,16 @@ public class JobsMenuTests
         var output = Play.Run("_Main", "click BtnCustomGame", "click CountriesMedium", "click BtnGenerate");
         Assert.Contains("Map:Gen:Small:Medium", output);
 
-        // A time system run before its Init throws in its frame: reported, and its time stops.
+        // A time system run before its Init throws in its frame: reported, and its time stops, even
+        // with a listener that throws at each change of scale (it is logged).
         var time = TimeSystem.CreateInstance();
+        Action failing = () => throw new InvalidOperationException("listener failed");
+        time.AddListener(failing);
         time.SetEnabled(true);
         output = Play.Run(null, "wait 1");
         Assert.Contains("[Analytics] error event critical: " + Constants.APPLICATION_VERSION + " msg=Object reference", output);
+        Assert.Contains("EXCEPTION: msg=listener failed", output);
+        time.RemoveListener(failing);
         time.DestroySystem();
         Assert.Equal(0f, time.Scale);
     }
