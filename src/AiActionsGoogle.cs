@@ -184,7 +184,7 @@ public class AiActionsGoogle : AiActions
 
 		public override float GetPoints (AiPointsProviderStats pps)
 		{
-			if(Random.Range( 0.0f, pps.enemy_forts_count + 1) / pps.enemy_forts_count == 1)
+			if(Random.Range( 0, (int)pps.enemy_forts_count + 1) / (int)pps.enemy_forts_count == 1)
 				return 0f;
 			else
 				return -1000f;

@@ -56,6 +56,7 @@ public class AiPointsProviderStats
 		enemy_cs_land = country.Resources.Get_Cs_Land ();
 		enemy_cs_soldiers_max = country.Resources.Get_Cs_Soldiers_Max ();
 		enemy_cs_war_count = country.Policy.GetInWarAndDeclareCount ();
+		enemy_forts_count = country.FortCtrls.Count;
 	}
 
 	public void FillEnemyFortStats (LandscapeFortCtrl enemyFort)

@@ -241,6 +241,6 @@ public static class AiTest
     }
     private static string GetFilePath()
     {
-        return Application.dataPath + "AiResult.txt";
+        return System.IO.Path.Combine(Application.dataPath, "AiResult.txt");
     }
 }

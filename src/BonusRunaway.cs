@@ -17,6 +17,8 @@ public class BonusRunawayCtrl : BonusCtrl
         // Moves a share of the free soldiers of one random neighbour country to the player.
         var player = Game.World.Player;
         var neighbourLands = Game.World.GetNeighbourCountryLandIdArray(player.LandId);
+        if (neighbourLands.Length == 0)
+            return false;
         int friendLandId = neighbourLands[Random.Range(0, neighbourLands.Length)];
         var dp = Game.World.GetCountry(friendLandId, true);
         // For example, 30 free at 10 percent moves 3; the same count is removed and added.

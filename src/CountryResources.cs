@@ -41,7 +41,7 @@ public class CountryResources {
                 List<float> values = new List<float>(tokens.Length);
                 for (int i = 0; i < tokens.Length; i++) {
                     float value;
-                    if (!string.IsNullOrEmpty(tokens[i]) && float.TryParse(tokens[i], out value)) {
+                    if (!string.IsNullOrEmpty(tokens[i]) && float.TryParse(tokens[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value)) {
                         values.Add(value);
                     }
                 }

@@ -52,14 +52,14 @@ public class GameStatePlayerMove : GameState
 	public override void Exit()
 	{
 		base.Exit();
+		Application.targetFrameRate = -1;
 		// Exit can run before Process finished its setup; in that case the zoom handler is null
-		// and there is nothing to undo.
+		// and there is nothing more to undo.
 		if (_touchCameraZoom == null)
 			return;
 
 		_touchCameraZoom.UnsubscribeEvent();
 		_touchCameraZoom = null;
-		Application.targetFrameRate = -1;
 	}
 
 	private IEnumerator Process()

@@ -310,6 +310,12 @@ public class GameStateWar : GameState
 
 	private IEnumerator ProcessDeclareWar()
 	{
+		// Without a player there is no window to show; the declarations are still ticked.
+		if (Game.World.Player == null)
+		{
+			yield break;
+		}
+
 		int playerLandId = Game.World.Player.LandId;
 
 		for (int i = 0; i < Game.World.CountryCtrls.Length; ++i)
@@ -370,6 +376,11 @@ public class GameStateWar : GameState
 
 	private IEnumerator ProcessDeclarePeace()
 	{
+		if (Game.World.Player == null)
+		{
+			yield break;
+		}
+
 		int playerLandId = Game.World.Player.LandId;
 		LandscapeCountryCtrl playerCountry = Game.World.GetCountry(playerLandId, true);
 

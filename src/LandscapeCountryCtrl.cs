@@ -231,7 +231,7 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
     public void CreateFort(GridPoint2 pivot, string configId)
     {
         if (Game.MapCore.GetLandId(pivot) != LandId)
-            LogUtils.Wtf("You cannot create a Fort. "+ pivot + " belongs to " + Game.World.GetCountry(LandId).LandName); 
+            LogUtils.Wtf("You cannot create a Fort. "+ pivot + " belongs to " + Game.World.GetLandCtrl(Game.MapCore.GetLandId(pivot)).LandName); 
 
         if (null == _data.FortDataArray)
             _data.FortDataArray = new LandscapeFortData[0];
@@ -763,7 +763,7 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
                         {
                             var points = Game.Static.AiActionManager.GetPoints(AiActionType.Attack, this, landscapeNeighbourCountryCtrl);
                             if (0 < points)
-                                Policy.SetSoldiersToAttack(neighbourLandIdArray[i], (int)(Resources.GetFreeSoldiersToAttack() * points), Game.World.GetCountry(neighbourLandIdArray[i]).GetRandomBorderCellPosition(LandId));
+                                Policy.SetSoldiersToAttack(neighbourLandIdArray[i], (int)(Resources.GetFreeSoldiersToAttack() * points), border[UnityEngine.Random.Range(0, border.Count)]);
                         }
                     }
                 }

@@ -121,7 +121,7 @@ public class LandscapeFortCtrl : LandscapeCtrl, ISystemId {
     /// </summary>
     public void StartBuilding() {
         if (_data.Building) {
-            OwnerCountry.Resources.ReservFarmers(_config.FarmersToBuild);
+            OwnerCountry.Resources.ReservFarmers(_configNextLvl.FarmersToBuild);
         }
     }
 

@@ -200,7 +200,7 @@ public class MapCoreSystem
 
     /// <summary>
     /// Hands every cell of a country to a random land neighbour, a pass at a time, until the
-    /// country is empty.
+    /// country is empty; when no other country has land, the cells left stay with it.
     /// </summary>
     public void SplitCountryAndGetCountryLandIdToRefresh(int landId, out HashSet<int> landIdHashsetToRefresh)
     {
@@ -210,10 +210,10 @@ public class MapCoreSystem
         List<GridPoint2> list = country.GetLandList();
 
         // Inner cells have only same-country neighbours, so each pass gives away the current edge
-        // and moves the next layer out. A cell that never touches another land country keeps this
-        // loop running.
+        // and moves the next layer out.
         while (list.Count > 0)
         {
+            int left = list.Count;
             for (int i = 0; i < list.Count; i++)
             {
                 GridPoint2 pivot = list[i];
@@ -231,6 +231,17 @@ public class MapCoreSystem
                 // key stays for the refresh set.
                 for (int i = 0; i < pair.Value.Count; ++i) { list.Remove(pair.Value[i]); }
                 pair.Value.Clear();
+            }
+
+            // A pass that gave nothing away leaves cells that touch no other land, such as an
+            // island's: they go together to a random other country that still has land.
+            if (list.Count == left)
+            {
+                var heirs = new List<LandscapeCountryCtrl>(Game.World.CountryCtrls);
+                heirs.RemoveAll(heir => heir == country || heir.Resources.Get_Cs_Land() == 0);
+                if (heirs.Count == 0) { break; }
+                int heirLandId = heirs[UnityEngine.Random.Range(0, heirs.Count)].LandId;
+                for (int i = 0; i < list.Count; i++) { this.GiveCellToCountry(list[i], heirLandId, pointListByLandId); }
             }
         }
 

@@ -42,7 +42,7 @@ public class TCTargetsExistCtrl : TriggerConditionCtrl
     {
         base.SetModel(model);
         _model = (TCTargetsExistModel)Model;
-        _fortIdList = new List<string>(_model.FortIdArray);
+        _fortIdList = new List<string>(new HashSet<string>(_model.FortIdArray));
     }
 
     private void ReinitCachedFortIdList()

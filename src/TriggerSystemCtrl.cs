@@ -77,8 +77,8 @@ public class TriggerSystemCtrl
     }
 
     /// <summary>
-    /// Throws if data is already loaded. Both guards test Data, not the lists, and DestroySystem
-    /// does not clear the lists, so a reload after a destroy throws in CreateCondition.
+    /// Throws if data is already loaded; DestroySystem clears it and the lists, so the same
+    /// instance can load again.
     /// </summary>
     public void LoadFromModel(TriggerSystemData systemDataToLoad)
     {
@@ -92,6 +92,10 @@ public class TriggerSystemCtrl
     {
         CheckDataExist();
         Data = null;
+        _conditions = null;
+        _actions = null;
+        _repeats = null;
+        _phases = null;
     }
 
     public override string ToString()

@@ -265,7 +265,7 @@ public class WorldCtrl
 
     public void DestroySystem()
     {
-        LandscapeWaterCtrl.DestroyCtrl();
+        LandscapeWaterCtrl?.DestroyCtrl();
 
         for (int i = 0; i < CountryCtrls.Length; ++i)
         {

@@ -288,6 +288,9 @@ public class JobsBattleTests
             forts.Select(f => (f.Pivot, f.ConfigId, (int)f.Level, f.UpgradingInPercent, f.Ready)));
         Assert.True(forts[0].InRangeOfLand(GridPoint2.Get(21, 81)));
         Assert.Equal(10 + 15, Game.World.Player.Resources.Get_Cs_Farmers_Reserved());
+        // Fort data added mid-upgrade reserves the farmers of the level it is building.
+        Game.World.Player.CreateFort(new LandscapeFortData { ConfigId = "f01", Pivot = new Point2Int(10, 80), Level = 1, Building = true });
+        Assert.Equal(10 + 15 + 15, Game.World.Player.Resources.Get_Cs_Farmers_Reserved());
     }
 
     [Fact]

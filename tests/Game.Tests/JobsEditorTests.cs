@@ -55,6 +55,11 @@ public class JobsEditorTests
         Assert.Equal(new[] { Country(0), Country(1) }, Game.World.CountryCtrls.Select(c => c.LandName));
         Assert.Contains("20 " + new string('A', 45) + new string('B', 51), map);
         Assert.Contains("~", map);
+
+        // A map without water plays too, and leaving it goes back to the menu.
+        Play.Run("MapEditor", "click Create small map", "type \"Enter file name\" dry", "click Create", "click Country", "tap 10 10",
+            "click " + Country(1), "tap 80 40", "click To fill empty cells", "click Export Save in Game", "click OK", "click Exit");
+        Assert.Contains("scene: _Main", Play.Run("_Main", "click BtnLoadLastGame", "click BtnOk", "click BtnOptions", "click BtnExitGame", "show"));
     });
 
     [Fact]
@@ -74,6 +79,30 @@ public class JobsEditorTests
         Assert.Contains("Warning 1:\n- Сountries must be greater than 1\n\n", output);
         Assert.Contains("Warning 1:\n- Isolated island\n\n", output);
         Assert.True(File.Exists(Map("w")));
+    });
+
+    // A map file with an island (exported with its warning) plays as the save.
+    [Fact]
+    public void AnIslandOfAMapPlaysAndDiesOut() => InCopy(() =>
+    {
+        Play.Run("MapEditor", "click Create small map", "type \"Enter file name\" isle", "click Create", "click Water", "click To fill empty cells",
+            "type 1.00 9", "type 1.00 9", "click Country", "drag 5 20 47 20", "click " + Country(1), "drag 49 20 90 20",
+            "click " + Country(2), "tap 80 40", "click Export", "click OK", "click Exit");
+        File.Copy(Map("isle"), Constants.SAVES_FULLNAME);
+        Play.Run("_Main", "click BtnLoadLastGame", "click BtnOk");
+        var island = Game.World.CountryCtrls.Single(c => c.LandName == Country(2));
+        int land = Game.World.CountryCtrls.Sum(c => c.LandSize);
+        // Played from the island, the runaway event finds no neighbour's soldiers to take.
+        Game.World.ForceResetPlayer();
+        Game.World.ForceSetPlayer(island.LandId);
+        Assert.False(new BonusRunaway().CreateCtrl().Execute());
+        // Its people gone, it dies out at the turn's end: its land goes to another country, and
+        // the game is lost.
+        island.Resources.RemoveFarmersAndClamp(island.Resources.Get_Cs_Farmers());
+        string output = null;
+        Assert.True(System.Threading.Tasks.Task.Run(() => output = Play.Run(null, "click BtnEndTurn", "show")).Wait(TimeSpan.FromMinutes(1)));
+        Assert.Contains("text Title: Defeat", output);
+        Assert.Equal((2, land), (Game.World.CountryCtrls.Length, Game.World.CountryCtrls.Sum(c => c.LandSize)));
     });
 
     [Fact]

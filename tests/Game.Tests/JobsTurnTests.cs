@@ -206,6 +206,20 @@ public class JobsTurnTests
         weights[0] = weights[1] = 0;
         C(England).Resources.AddSoldiersAndClamp(1000);
         Assert.Equal(1f, war());
+        // A fort attack, its soldiers' provider silenced: the draw by the enemy's fort count alone
+        // now and then lets it through (at 0) rather than always ruling it out.
+        var fortWeights = C(Wales).Resources.MultiplierOffsetForAttackFort;
+        fortWeights[0] = 0;
+        fortWeights[2] = -1;
+        Assert.Contains(0f, Enumerable.Range(0, 10).Select(_ => ai.GetPoints(AiActionType.AttackFort, C(Wales), C(England), C(England).FortCtrls.Single())));
+        // At war with Normandy, whose forts guard all its border but columns 94 and 95, England
+        // attacks there, its weights keeping it from a fort.
+        Act(M<TASetInWarModel>("CountryName1", "England", "CountryName2", "Normandy"));
+        for (int column = 26; column < 94; column += 5)
+            C(Normandy).CreateFort(new LandscapeFortData { ConfigId = "f01", Pivot = new Point2Int(14, column), Power = 30 });
+        C(England).Resources.MultiplierOffsetForAttackFort[0] = -1;
+        C(England).TickAi();
+        Assert.InRange(C(England).Policy.GetWarGroup(Normandy).AttackPivot.column, 94, 95);
     }
 
     [Fact]
@@ -236,6 +250,9 @@ public class JobsTurnTests
         for (var tick = system.TickHandler(GameStates.PlayerMove); tick.MoveNext();) { }
         Assert.Equal(10, C(Wales).Resources.Cs_Foodstorage);
         Assert.Equal(new[] { GameStates.Economy }, data.Phases);
+        // Destroyed, the system loads again.
+        system.DestroySystem();
+        system.LoadFromModel(data);
     }
 
     [Fact]
