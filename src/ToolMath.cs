@@ -735,21 +735,10 @@ public class ToolMath {
         }
 
         if (isCrossed0 || isCrossed1) {
-            if (isCrossed0) {
-                if (isCrossed1) {
-                    intersectionPoint0 = segmentPoint0 + distance0 * segmentVector;
-                    intersectionPoint1 = segmentPoint0 + distance1 * segmentVector;
-                }
-                else {
-                    // Entered only: the far end (distance1 = 1) lies inside.
-                    intersectionPoint0 = segmentPoint0 + distance0 * segmentVector;
-                    intersectionPoint1 = segmentPoint0 + distance1 * segmentVector;
-                }
-            } else {
-                // Left only: the near end (distance0 = 0) lies inside.
-                intersectionPoint0 = segmentPoint0 + distance0 * segmentVector;
-                intersectionPoint1 = segmentPoint0 + distance1 * segmentVector;
-            }
+            // With one crossing, the end inside keeps its default: distance0 = 0 when the segment
+            // only leaves, distance1 = 1 when it only enters.
+            intersectionPoint0 = segmentPoint0 + distance0 * segmentVector;
+            intersectionPoint1 = segmentPoint0 + distance1 * segmentVector;
         }
         else {
             intersectionPoint0 = segmentPoint0;
