@@ -115,20 +115,20 @@ public static class StringBuilderExt
     public static int IndexOf(this StringBuilder sb, string value, int startIndex = 0, bool ignoreCase = false)
     {
         int i, j;
-        int num = value.Length;
-        int num2 = sb.Length - num + 1;
+        int valueLength = value.Length;
+        int startLimit = sb.Length - valueLength + 1;
         if (!ignoreCase)
         {
-            for (i = startIndex; i < num2; i++)
+            for (i = startIndex; i < startLimit; i++)
             {
                 if (sb[i] == value[0])
                 {
                     j = 1;
-                    while (j < num && sb[i + j] == value[j])
+                    while (j < valueLength && sb[i + j] == value[j])
                     {
                         j++;
                     }
-                    if (j == num)
+                    if (j == valueLength)
                     {
                         return i;
                     }
@@ -137,18 +137,18 @@ public static class StringBuilderExt
         }
         else
         {
-            for (i = startIndex; i < num2; i++)
+            for (i = startIndex; i < startLimit; i++)
             {
                 // Case is compared one character at a time with Char.ToLower, which uses the
                 // current culture.
                 if (Char.ToLower(sb[i]) == Char.ToLower(value[0]))
                 {
                     j = 1;
-                    while (j < num && Char.ToLower(sb[i + j]) == Char.ToLower(value[j]))
+                    while (j < valueLength && Char.ToLower(sb[i + j]) == Char.ToLower(value[j]))
                     {
                         j++;
                     }
-                    if (j == num)
+                    if (j == valueLength)
                     {
                         return i;
                     }
