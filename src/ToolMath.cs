@@ -445,8 +445,8 @@ public class ToolMath {
         int triangleCount = triangles.Length/3;
         
         var tan1 = new Vector4[vertexCount];
-        var tan111 = new Vector3[vertexCount];
-        var tan222 = new Vector3[vertexCount];
+        var sdirSum = new Vector3[vertexCount];
+        var tdirSum = new Vector3[vertexCount];
         var index = 0;
         for (int i = 0; i < triangleCount; i++) {
             int i1 = triangles[index+0];
@@ -480,20 +480,20 @@ public class ToolMath {
 
             Vector3 sdir = new Vector3((t2 * x1 - t1 * x2) * r, (t2 * y1 - t1 * y2) * r, (t2 * z1 - t1 * z2) * r);
             Vector3 tdir = new Vector3((s1 * x2 - s2 * x1) * r, (s1 * y2 - s2 * y1) * r, (s1 * z2 - s2 * z1) * r);
-            tan111[i1] += sdir;
-            tan111[i2] += sdir;
-            tan111[i3] += sdir;
+            sdirSum[i1] += sdir;
+            sdirSum[i2] += sdir;
+            sdirSum[i3] += sdir;
 
-            tan222[i1] += tdir;
-            tan222[i2] += tdir;
-            tan222[i3] += tdir;
+            tdirSum[i1] += tdir;
+            tdirSum[i2] += tdir;
+            tdirSum[i3] += tdir;
 
             index += 3;
         }
 
         for (int i = 0; i < vertexCount; i++) {
             var n = normals[i];
-            var t = tan111[i];
+            var t = sdirSum[i];
             // Gram-Schmidt: makes the summed tangent perpendicular to the normal and unit length.
             Vector3.OrthoNormalize(ref n, ref t);
             tan1[i].x = t.x;
@@ -502,7 +502,7 @@ public class ToolMath {
             
             // w is -1 where the bitangent from the UVs points against normal x tangent, as with
             // mirrored UVs.
-            tan1[i].w = Vector3.Dot(Vector3.Cross(n, t), tan222[i]) < 0.0f ? -1.0f : 1.0f;
+            tan1[i].w = Vector3.Dot(Vector3.Cross(n, t), tdirSum[i]) < 0.0f ? -1.0f : 1.0f;
         }
 
         mesh.tangents = tan1;
