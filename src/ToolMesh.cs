@@ -61,9 +61,9 @@ public class ToolMesh {
             var polygon = polygons[i];
             resultVertices.AddRange(polygon);
 
-            var triangles2 = GetTriangles(polygon);
-            for (int j = 0; j < triangles2.Length; j++) {
-                resultTriangles.Add(triangles2[j]+prevVertexCount);
+            var polygonTriangles = GetTriangles(polygon);
+            for (int j = 0; j < polygonTriangles.Length; j++) {
+                resultTriangles.Add(polygonTriangles[j]+prevVertexCount);
             }
         }
 
