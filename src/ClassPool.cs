@@ -284,15 +284,15 @@ public class ClassPool
         {
             object[] keys = new object[infoByObj.Count];
             infoByObj.Keys.CopyTo(keys, 0);
-            foreach (KeyValuePair<T, Info> stTypeItem in _infoByItem)
+            foreach (KeyValuePair<T, Info> pair in _infoByItem)
             {
                 bool contains = false;
                 for (int i = 0; i < keys.Length; i++)
                 {
                     // Reference comparison: keys match only if they are the same instance.
-                    if ((object)stTypeItem.Key == keys[i])
+                    if ((object)pair.Key == keys[i])
                     {
-                        if (stTypeItem.Value.InPool != infoByObj[keys[i]].InPool)
+                        if (pair.Value.InPool != infoByObj[keys[i]].InPool)
                         {
                             sb.AppendLine("mismatch InPool flag " + typeof(T));
                         }
@@ -300,7 +300,7 @@ public class ClassPool
                         break;
                     }
                 }
-                if (!contains && !stTypeItem.Value.InPool)
+                if (!contains && !pair.Value.InPool)
                 {
                     sb.AppendLine("new class " + typeof(T) + " is out of pool");
                 }
