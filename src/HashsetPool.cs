@@ -362,7 +362,7 @@ public class HashsetPool
                 int i = fromGroupIndex;
                 do
                 {
-                    hs = GetList(_arrayOfHashSetByGroupIndex[i]);
+                    hs = PopLast(_arrayOfHashSetByGroupIndex[i]);
                     ++i;
                 } while (i <= toGroupIndex && hs == null);
             }
@@ -372,7 +372,7 @@ public class HashsetPool
                 int i = fromGroupIndex;
                 do
                 {
-                    hs = GetList(_arrayOfHashSetByGroupIndex[i]);
+                    hs = PopLast(_arrayOfHashSetByGroupIndex[i]);
                     --i;
                 } while (i >= toGroupIndex && hs == null);
             }
@@ -384,7 +384,7 @@ public class HashsetPool
         /// Takes the most recently pushed set. Pooled sets were cleared on push, which debug builds
         /// check.
         /// </summary>
-        private HashSet<T> GetList(List<HashSet<T>> lst)
+        private HashSet<T> PopLast(List<HashSet<T>> lst)
         {
             if (lst.Count == 0)
             {
