@@ -115,18 +115,18 @@ public class ToolCountry
             // map is rebuilt.
             if (waterSourceCount > 0)
             {
-                HashSet<GridPoint2> debugCountryCellHashset = new HashSet<GridPoint2>();
+                HashSet<GridPoint2> unreachedCellHashset = new HashSet<GridPoint2>();
                 for (int t = 0; t < countryCount; t++)
                 {
-                    debugCountryCellHashset.UnionWith(territoryArrayOfCellList[t]);
+                    unreachedCellHashset.UnionWith(territoryArrayOfCellList[t]);
                 }
-                List<GridPoint2> debugBorderCellList = new List<GridPoint2>(debugCountryCellHashset.Count * 4);
+                List<GridPoint2> borderCellList = new List<GridPoint2>(unreachedCellHashset.Count * 4);
                 for (; ; )
                 {
                     GridPoint2 cell = GridPoint2.GetRandom();
-                    if (debugCountryCellHashset.Remove(cell))
+                    if (unreachedCellHashset.Remove(cell))
                     {
-                        GridPoint2.Fill4NeighbourPoint(cell, debugCountryCellHashset, (debugBorderCellList));
+                        GridPoint2.Fill4NeighbourPoint(cell, unreachedCellHashset, borderCellList);
                         break;
                     }
                 }
@@ -134,23 +134,23 @@ public class ToolCountry
                 // into leftIndex gives a randomized visit order without removing from the middle
                 // of the list.
                 int leftIndex = 0;
-                while (leftIndex < debugBorderCellList.Count)
+                while (leftIndex < borderCellList.Count)
                 {
-                    int index = UnityEngine.Random.Range(leftIndex, debugBorderCellList.Count);
+                    int index = UnityEngine.Random.Range(leftIndex, borderCellList.Count);
 
-                    GridPoint2 cell = debugBorderCellList[index];
-                    debugBorderCellList[index] = debugBorderCellList[leftIndex];
+                    GridPoint2 cell = borderCellList[index];
+                    borderCellList[index] = borderCellList[leftIndex];
 
-                    debugBorderCellList[leftIndex] = cell;
+                    borderCellList[leftIndex] = cell;
                     leftIndex++;
 
-                    if (debugCountryCellHashset.Remove(cell))
+                    if (unreachedCellHashset.Remove(cell))
                     {
-                        GridPoint2.Fill4NeighbourPoint(cell, debugCountryCellHashset, (debugBorderCellList));
+                        GridPoint2.Fill4NeighbourPoint(cell, unreachedCellHashset, borderCellList);
                     }
                 }
 
-                if (debugCountryCellHashset.Count > 0)
+                if (unreachedCellHashset.Count > 0)
                 {
                     continue;
                 }
