@@ -9,8 +9,6 @@ using System.Text;
 /// </summary>
 public class ClassPool
 {
-    private static Instantiator dm;
-
     public delegate object Instantiator();
 
     public class Info
