@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using UnityMath = UnityEngine.Mathf;
-using UnityVector2 = UnityEngine.Vector2;
+using UnityEngine;
 
 /// <summary>
 /// A fort guards every cell within Radius of its pivot; Level 0 means it is under first
@@ -413,7 +412,7 @@ public class LandscapeFortCtrl : LandscapeCtrl, ISystemId {
 
     protected virtual void CreateView() {
         // The icon sits at the centre of the pivot cell, offset by half a cell on both axes.
-        var fortIcon = Game.MapDrawer.Icon.CreateFortIcon(new UnityVector2(Pivot.column + 0.5f, Pivot.row + 0.5f));
+        var fortIcon = Game.MapDrawer.Icon.CreateFortIcon(new Vector2(Pivot.column + 0.5f, Pivot.row + 0.5f));
         if (fortIcon == null) return;
         Game.CanvasWorldSpace.AddFortIcon(fortIcon);
         View = fortIcon.GetComponent<LandscapeFortView>();
@@ -428,17 +427,17 @@ public class LandscapeFortCtrl : LandscapeCtrl, ISystemId {
     /// the map bounds; e.g. Radius 2 keeps a cell at offset (1,1) but not (2,1).
     /// </summary>
     private void CreateCacheCellsInRange() {
-        int minRow = UnityMath.Max(0, Pivot.row - Radius);
-        int maxRow = UnityMath.Min(Game.MapCore.Size.row - 1, Pivot.row + Radius);
-        int minCol = UnityMath.Max(0, Pivot.column - Radius);
-        int maxCol = UnityMath.Min(Game.MapCore.Size.column - 1, Pivot.column + Radius);
+        int minRow = Mathf.Max(0, Pivot.row - Radius);
+        int maxRow = Mathf.Min(Game.MapCore.Size.row - 1, Pivot.row + Radius);
+        int minCol = Mathf.Max(0, Pivot.column - Radius);
+        int maxCol = Mathf.Min(Game.MapCore.Size.column - 1, Pivot.column + Radius);
         int sqrRange = Radius * Radius;
-        UnityVector2 vfortPivot = Tool.Convert.GetVector2(Pivot);
+        Vector2 vfortPivot = Tool.Convert.GetVector2(Pivot);
         for (int row = minRow; row <= maxRow; row++) {
             for (int col = minCol; col <= maxCol; col++) {
                 GridPoint2 cellPos = GridPoint2.Get(row, col);
-                UnityVector2 diff = Tool.Convert.GetVector2(cellPos) - vfortPivot;
-                if (UnityVector2.SqrMagnitude(diff) <= sqrRange) {
+                Vector2 diff = Tool.Convert.GetVector2(cellPos) - vfortPivot;
+                if (Vector2.SqrMagnitude(diff) <= sqrRange) {
                     _cellHashSet.Add(cellPos);
                 }
             }
@@ -447,7 +446,7 @@ public class LandscapeFortCtrl : LandscapeCtrl, ISystemId {
 
     private int GetUpgradingInPercent() {
         // Rounds up, so 1 of 3 turns shows 34%.
-        return UnityMath.CeilToInt(_data.TurnToBuildPassed * 100.0f / _configNextLvl.TurnToBuild);
+        return Mathf.CeilToInt(_data.TurnToBuildPassed * 100.0f / _configNextLvl.TurnToBuild);
     }
 
     private void SendLogWarOnStartingProcessAttack(IList<WarGroup> atkWgLst, int totalAtkPower) {
