@@ -150,7 +150,7 @@ public class GameStateWar : GameState
 
 			// Each list of rebel groups is copied into the base-type array that the shared attack
 			// routine takes.
-			yield return Game.View.StartCoroutine(ProcessAttackForLand2(defender, csidHashSetToAnimate, bgArray));
+			yield return Game.View.StartCoroutine(PlayAttackForLand(defender, csidHashSetToAnimate, bgArray));
 		}
 
 		if (Constants.DEBUG_LOG_WAR)
@@ -217,7 +217,7 @@ public class GameStateWar : GameState
 				bgArray[i] = pair.Value[i];
 			}
 
-			yield return Game.View.StartCoroutine(ProcessAttackForLand2(defender, csidHashSetToAnimate, bgArray));
+			yield return Game.View.StartCoroutine(PlayAttackForLand(defender, csidHashSetToAnimate, bgArray));
 		}
 
 		if (Constants.DEBUG_LOG_WAR)
@@ -491,7 +491,7 @@ public class GameStateWar : GameState
 	}
 
 
-	private IEnumerator ProcessAttackForLand2(LandscapeCountryCtrl defender, ICollection<int> csidHashSetToAnimate, params BattleGroupBase[] attackerGroupArray)
+	private IEnumerator PlayAttackForLand(LandscapeCountryCtrl defender, ICollection<int> csidHashSetToAnimate, params BattleGroupBase[] attackerGroupArray)
 	{
 		// The whole outcome for this defender is computed here first. The loop below only replays
 		// and applies it, group by group.
