@@ -520,7 +520,7 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
         // marked 1.
         if (Game.MapCore.GetLandId(pos) == LandId)
             // если буффер не проинициализован - LandId будет -1. Отсечет.
-            if (55 == Game.MapCore.GetLandIdFromBufferMap(pos) && false == lst.Contains(pos))
+            if (MapCoreSystem.BUFF_MAP_CLEAR_VALUE == Game.MapCore.GetLandIdFromBufferMap(pos) && false == lst.Contains(pos))
                 lst.Add(pos);
     }
 
@@ -536,7 +536,7 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
             for (int p = 0; p < battleGroup.BordersList[k].Count; p++)
             {
                 pt = battleGroup.BordersList[k][p];
-                if (55 != Game.MapCore.GetLandIdFromBufferMap(pt))
+                if (MapCoreSystem.BUFF_MAP_CLEAR_VALUE != Game.MapCore.GetLandIdFromBufferMap(pt))
                     continue;
 
                 // Тут стандартная волна заполнения
@@ -579,7 +579,7 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
         {
             int j = 0;
             while (j < borderList[i].Count)
-                if (55 != Game.MapCore.GetLandIdFromBufferMap(borderList[i][j]))
+                if (MapCoreSystem.BUFF_MAP_CLEAR_VALUE != Game.MapCore.GetLandIdFromBufferMap(borderList[i][j]))
                     borderList[i].RemoveAt(j);
                 else
                     ++j;

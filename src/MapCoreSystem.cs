@@ -358,7 +358,7 @@ public class MapCoreSystem
     private MapCell[] _mapCellMap;
     public int[] _landIdMap;
 
-    private const int BUFF_MAP_CLEAR_VALUE = 55;
+    public const int BUFF_MAP_CLEAR_VALUE = 55;
 
     #endregion Fields
 }
