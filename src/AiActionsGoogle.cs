@@ -64,7 +64,7 @@ public class AiActionsGoogle : AiActions
 
 		public override float GetPoints (AiPointsProviderStats pps)
 		{
-			return (float)pps.enemy_cs_war_count * 20.0f;
+			return pps.enemy_cs_war_count * 20.0f;
 		}
 	}	
 	
@@ -82,7 +82,7 @@ public class AiActionsGoogle : AiActions
 
 		public override float GetPoints (AiPointsProviderStats pps)
 		{
-			return -1.0f * (float)pps.cs_war_count * 20.0f;
+			return -1.0f * pps.cs_war_count * 20.0f;
 		}	
 	}	
 	
@@ -209,7 +209,7 @@ public class AiActionsGoogle : AiActions
 		/// </summary>
 		public override float GetPoints (AiPointsProviderStats pps)
 		{
-			return 100.0f * (pps.cs_soldiers_available / (float)pps.target_fort_soldiers) - 110.0f;
+			return 100.0f * (pps.cs_soldiers_available / pps.target_fort_soldiers) - 110.0f;
 		}
 	}		
 	
@@ -271,7 +271,7 @@ public class AiActionsGoogle : AiActions
 		/// </summary>
 		public override float GetPoints (AiPointsProviderStats pps)
 		{
-			return -1.0f * (float)pps.cs_war_count * 20.0f + 20.0f;
+			return -1.0f * pps.cs_war_count * 20.0f + 20.0f;
 		}
 	}
 	
@@ -289,7 +289,7 @@ public class AiActionsGoogle : AiActions
 
 		public override float GetPoints (AiPointsProviderStats pps)
 		{
-			return (float)pps.enemy_cs_war_count * 20.0f;
+			return pps.enemy_cs_war_count * 20.0f;
 		}
 	}	
 	
@@ -369,7 +369,7 @@ public class AiActionsGoogle : AiActions
 		/// </summary>
 		public override float GetPoints (AiPointsProviderStats pps)
 		{
-			return (float)pps.cs_war_count * 50.0f - 50.0f;
+			return pps.cs_war_count * 50.0f - 50.0f;
 		}
 	}
 

@@ -31,7 +31,7 @@ public static class BalanceCalculator
         /// land. For example, with coef 3 and land 100 the cap is 600 soldiers, each taking 1/6 of
         /// a square.
         /// </summary>
-        public static float Get_Conquer_Land_By_Soldier(float coef_land_to_pop) { return 1f / ((float)2 * coef_land_to_pop); }
+        public static float Get_Conquer_Land_By_Soldier(float coef_land_to_pop) { return 1f / (2f * coef_land_to_pop); }
     }
 
     public static class Country

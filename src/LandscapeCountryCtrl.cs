@@ -433,7 +433,7 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
 
             // If totalAttackPower is 0 this divides by zero; repulse normally returns before that
             // because the defender is not negative.
-            int power = (int)(defenderPower * ((float)groupList[i].AttackPower / (float)totalAttackPower));
+            int power = (int)(defenderPower * ((float)groupList[i].AttackPower / totalAttackPower));
             killedDefenders = GetKilledDefenderCount(power);
             groupList[i].KillSoldiersBySword(power, killedDefenders);
 
