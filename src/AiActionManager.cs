@@ -152,8 +152,7 @@ public class AiActionManager
 			points = 0;
 		}
 
-		int result = Mathf.Clamp(points, -100, 100);
-		return result;
+		return Mathf.Clamp(points, -100, 100);
 	}
 }
 

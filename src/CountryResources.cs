@@ -136,23 +136,19 @@ public class CountryResources {
     }
 
     public int Get_Cs_Population_Max() {
-        int result = BalanceCalculator.Country.Get_Cs_Population_Max(this);
-        return result;
+        return BalanceCalculator.Country.Get_Cs_Population_Max(this);
     }
 
     public int Get_Cs_Soldiers_Max() {
-        int result = BalanceCalculator.Country.Get_Cs_Soldiers_Max(this, Game.World.Coef_Land_To_Pop);
-        return result;
+        return BalanceCalculator.Country.Get_Cs_Soldiers_Max(this, Game.World.Coef_Land_To_Pop);
     }
 
     public int Get_Cs_Farmers_Max() {
-        int result = BalanceCalculator.Country.Get_Cs_Farmers_Max(this, Game.World.Coef_Land_To_Pop);
-        return result;
+        return BalanceCalculator.Country.Get_Cs_Farmers_Max(this, Game.World.Coef_Land_To_Pop);
     }
 
     public int Get_Cs_Foodstorage_Max() {
-        int result = BalanceCalculator.Country.GetFoodMax(this);
-        return result;
+        return BalanceCalculator.Country.GetFoodMax(this);
     }
 
     #endregion
@@ -172,8 +168,7 @@ public class CountryResources {
 
         int res = Mathf.Min((freeFood / Get_Pop_Gen_Foodneed()), Get_Pop_Gen_Max(),
                             Get_Cs_Farmers_Max() - Get_Cs_Farmers());
-        int result = res * Get_Pop_Gen_Foodneed();
-        return result;
+        return res * Get_Pop_Gen_Foodneed();
     }
 
     public int Get_Pop_Gen_Foodneed() {
@@ -181,26 +176,22 @@ public class CountryResources {
     }
 
     public int Get_Pop_Gen_Max() {
-        int result = BalanceCalculator.Country.Get_Pop_Gen_Max(this);
-        return result;
+        return BalanceCalculator.Country.Get_Pop_Gen_Max(this);
     }
 
     public int Get_Pop_Move_Max() {
-        int result = BalanceCalculator.Country.Get_Pop_Move_Max(this);
-        return result;
+        return BalanceCalculator.Country.Get_Pop_Move_Max(this);
     }
 
     public int Get_Pop_Consume_Food() {
-        int result = BalanceCalculator.Country.Get_Pop_Consume_Food(this, Game.MapCore.Size);
-        return result;
+        return BalanceCalculator.Country.Get_Pop_Consume_Food(this, Game.MapCore.Size);
     }
 
     public int Get_Farm_Food() {
         // Only farmers not already committed to becoming soldiers work the land, and never more
         // than fit under the farmer cap beside the reserved ones.
         int maxSetableFarmers = Mathf.Min(GetFreeFarmersWithoutF2S(), Get_Cs_Farmers_Max() - Get_Cs_Farmers_Reserved());
-        int result = BalanceCalculator.Country.Get_Farm_Food(maxSetableFarmers);
-        return result;
+        return BalanceCalculator.Country.Get_Farm_Food(maxSetableFarmers);
     }
 
     #endregion

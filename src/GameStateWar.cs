@@ -984,8 +984,7 @@ public class GameStateWar : GameState
 		float y = rowMin + (animBlock.BlockRowMax - rowMin) * 0.5f;
 
 		// A z of -100 keeps the camera in front of the map plane.
-		Vector3 result = new Vector3(x, y, -100f);
-		return result;
+		return new Vector3(x, y, -100f);
 	}
 
 
