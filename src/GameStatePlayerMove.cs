@@ -98,7 +98,7 @@ public class GameStatePlayerMove : GameState
 			Game.ResetStarted();
 		}
 
-		#region !3 !Economy Stats Calc
+		#region Economy Stats Calc
 
 		// Statistics are collected after the window shows the previous values.
 		playerRes.ProcessEconomyStats();
