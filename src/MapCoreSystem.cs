@@ -267,10 +267,10 @@ public class MapCoreSystem
 
         for (int i = 0; i < pointList.Count; i++)
         {
-            int one = System.Math.Abs(pointList[i].row - pivot.row);
-            int two = System.Math.Abs(pointList[i].column - pivot.column);
-            int xy = one + two;
-            int xy_max = System.Math.Max(one, two);
+            int rowDistance = System.Math.Abs(pointList[i].row - pivot.row);
+            int columnDistance = System.Math.Abs(pointList[i].column - pivot.column);
+            int xy = rowDistance + columnDistance;
+            int xy_max = System.Math.Max(rowDistance, columnDistance);
             // On a distance tie, a smaller larger-axis offset wins: for distance 4, (2,2) beats
             // (4,0).
             if (offset > xy || (offset == xy && max > xy_max))
