@@ -213,15 +213,15 @@ public class TriggerSystemCtrl
     /// Rebuilds the array without the element at index. Example: length 4 with index 1 gives
     /// elements 0, 2 and 3. An index out of range leaves a copy of the same length.
     /// </summary>
-    private void RemoveAt<T>(ref T[] model, int index)
+    private void RemoveAt<T>(ref T[] array, int index)
     {
-        var objList = new List<T>(model.Length - 1);
-        for (int index1 = 0; index1 < model.Length; ++index1)
+        var objList = new List<T>(array.Length - 1);
+        for (int i = 0; i < array.Length; ++i)
         {
-            if (index1 == index)
+            if (i == index)
                 continue;
-            objList.Add(model[index1]);
+            objList.Add(array[i]);
         }
-        model = objList.ToArray();
+        array = objList.ToArray();
     }
 }
