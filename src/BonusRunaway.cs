@@ -20,12 +20,12 @@ public class BonusRunawayCtrl : BonusCtrl
         if (neighbourLands.Length == 0)
             return false;
         int friendLandId = neighbourLands[Random.Range(0, neighbourLands.Length)];
-        var dp = Game.World.GetCountry(friendLandId, true);
+        var friend = Game.World.GetCountry(friendLandId, true);
         // For example, 30 free at 10 percent moves 3; the same count is removed and added.
-        int cnt = (int)(dp.Resources.GetFreeSoldiersToAttack() * Data.Propeties01);
+        int cnt = (int)(friend.Resources.GetFreeSoldiersToAttack() * Data.Propeties01);
         if(cnt > 0)
         {
-            dp.Resources.RemoveSoldiersAndClamp(cnt);
+            friend.Resources.RemoveSoldiersAndClamp(cnt);
             player.Resources.AddSoldiersAndClamp(cnt);
             return true;
         }

@@ -447,15 +447,15 @@ public class CountryPolicy
     private void
     SetRelationship( int lid, bool peace )
     {
-        CountryRelationshipData country = GetRelationshipData( lid );
+        CountryRelationshipData relationship = GetRelationshipData( lid );
 
 
         // Setting the relationship to the value it already has is logged as an inconsistent state.
-        if( country.Peace == peace ) //不应该有这种情况
+        if( relationship.Peace == peace ) //不应该有这种情况
             LogUtils.Wtf( "double peace" );
 
 
-        country.Peace = peace;
+        relationship.Peace = peace;
     }
 
 

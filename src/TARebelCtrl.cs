@@ -85,21 +85,21 @@ public class TARebelCtrl : TriggerActionCtrl {
 
         if (soldersToAtk != 0) {
             var aliveSoldiersCount = 0;
-            var warGroup = countryToRebel.Policy.GetWarGroups();
+            var warGroups = countryToRebel.Policy.GetWarGroups();
             // Each war group loses a share proportional to its part of the attacking total. For
             // example, groups of 6 and 4 with 5 to take lose 3 and 2.
-            for (var i = 0; i < warGroup.Length; i++) {
+            for (var i = 0; i < warGroups.Length; i++) {
                 // The loop stops once enough soldiers are removed, but one group can overshoot the
                 // target slightly.
                 if (aliveSoldiersCount >= soldersToAtk)
                     break;
 
-                var t = warGroup[i];
+                var group = warGroups[i];
                 // This divides by soldiersInAtk, which is nonzero here because soldersToAtk != 0.
-                var sPer = (float)t.AliveSoldierCount / soldiersInAtk;
+                var sPer = (float)group.AliveSoldierCount / soldiersInAtk;
                 var toRemove = (int)(sPer * soldersToAtk);
                 aliveSoldiersCount += toRemove;
-                t.SetSoldiers(t.AliveSoldierCount - toRemove);
+                group.SetSoldiers(group.AliveSoldierCount - toRemove);
             }
             // Because each group's share is truncated, the total actually taken can be below the
             // target, and the actual count replaces it.
