@@ -411,8 +411,8 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
         int killedDefenders;
         for (int i = 0; i < groupList.Count; i++)
         {
-            int attAiLandId = Game.MapCore.GetMapCell(groupList[i].AttackPivot).LandId;
-            if (attAiLandId != groupList[i].DefenderLandId)
+            int pivotLandId = Game.MapCore.GetMapCell(groupList[i].AttackPivot).LandId;
+            if (pivotLandId != groupList[i].DefenderLandId)
             {
                 if (0 != groupList[i].BordersList.Count)
                     LogUtils.Wtf();
@@ -739,14 +739,14 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
                     bool attacked = false;
                     if (enemyFortList.Count > 0)
                     {
-                        var postEnemyFortCtrl = enemyFortList[UnityEngine.Random.Range(0, enemyFortList.Count)];
+                        var targetFortCtrl = enemyFortList[UnityEngine.Random.Range(0, enemyFortList.Count)];
 
-                        var points = Game.Static.AiActionManager.GetPoints(AiActionType.AttackFort, this, landscapeNeighbourCountryCtrl, postEnemyFortCtrl);
+                        var points = Game.Static.AiActionManager.GetPoints(AiActionType.AttackFort, this, landscapeNeighbourCountryCtrl, targetFortCtrl);
                         if (0 < points)
                         {
                             List<GridPoint2> attackFortRequirePointList = new List<GridPoint2>();
                             foreach (var enemyCell in enemyFortCellHashset)
-                                if (postEnemyFortCtrl.InRangeOfAttack(enemyCell))
+                                if (targetFortCtrl.InRangeOfAttack(enemyCell))
                                     attackFortRequirePointList.Add(enemyCell);
 
                             // The score scales free soldiers, so a score of 0.5 with 200 free
@@ -806,10 +806,10 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
 
                     if (fortUpgradeList.Count > 0)
                     {
-                        var posFort = fortUpgradeList[UnityEngine.Random.Range(0, fortUpgradeList.Count)];
-                        var pointsUpgradeFort = Game.Static.AiActionManager.GetPoints(AiActionType.BuildUpgradeFort, this, null, posFort.GetNeedFarmersToUpgrade());
+                        var upgradeFort = fortUpgradeList[UnityEngine.Random.Range(0, fortUpgradeList.Count)];
+                        var pointsUpgradeFort = Game.Static.AiActionManager.GetPoints(AiActionType.BuildUpgradeFort, this, null, upgradeFort.GetNeedFarmersToUpgrade());
                         if (0 < pointsUpgradeFort)
-                            posFort.StartUpgrading();
+                            upgradeFort.StartUpgrading();
                     }
                 }
             }
