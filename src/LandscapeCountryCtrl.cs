@@ -540,35 +540,35 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
                     continue;
 
                 // Тут стандартная волна заполнения
-                var lapisBorderList = Game.Static.ListPool.Pop<GridPoint2>();
-                var lapisCheckList = Game.Static.ListPool.Pop<GridPoint2>();
+                var pocketCells = Game.Static.ListPool.Pop<GridPoint2>();
+                var pocketFront = Game.Static.ListPool.Pop<GridPoint2>();
 
-                lapisCheckList.Add(pt);
-                while (0 != lapisCheckList.Count && 5 >= lapisBorderList.Count)
+                pocketFront.Add(pt);
+                while (0 != pocketFront.Count && 5 >= pocketCells.Count)
                 {
-                    npt = lapisCheckList[0];
-                    lapisBorderList.Add(npt);
+                    npt = pocketFront[0];
+                    pocketCells.Add(npt);
 
-                    AddCrossCellsSafely(lapisCheckList, npt);
+                    AddCrossCellsSafely(pocketFront, npt);
 
-                    for (int extIdx = 0; extIdx < lapisBorderList.Count; extIdx++)
-                        lapisCheckList.Remove(lapisBorderList[extIdx]);
+                    for (int extIdx = 0; extIdx < pocketCells.Count; extIdx++)
+                        pocketFront.Remove(pocketCells[extIdx]);
 
-                    lapisCheckList.Remove(npt);
+                    pocketFront.Remove(npt);
                 }
 
-                Game.Static.ListPool.Push(ref lapisCheckList);
+                Game.Static.ListPool.Push(ref pocketFront);
 
-                if (5 >= lapisBorderList.Count)
+                if (5 >= pocketCells.Count)
                 {
-                    for (int i = 0; i < lapisBorderList.Count; i++)
-                        Game.MapCore.SetLandIdInBufferMap(1, lapisBorderList[i]);
+                    for (int i = 0; i < pocketCells.Count; i++)
+                        Game.MapCore.SetLandIdInBufferMap(1, pocketCells[i]);
 
-                    battleGroup.CapturedCellList.AddRange(lapisBorderList);
-                    CapturedCount += lapisBorderList.Count;
+                    battleGroup.CapturedCellList.AddRange(pocketCells);
+                    CapturedCount += pocketCells.Count;
                 }
 
-                Game.Static.ListPool.Push(ref lapisBorderList);
+                Game.Static.ListPool.Push(ref pocketCells);
             }
         }
     }
