@@ -161,9 +161,9 @@ public static class AiTest
         // the next round.
         Array.Copy(_winCoefArr, _coefArr, _winCoefArr.Length);
 
-        var cnt = _winCoefArr.Length; var x = _winCoefArr.Length / _coefCountForOneCountry;
+        var cnt = _winCoefArr.Length; var winnerCount = _winCoefArr.Length / _coefCountForOneCountry;
         // Winners are bred in adjacent pairs; an odd last winner gets no child.
-        for (var j = 0; j < x - 1; j += 2)
+        for (var j = 0; j < winnerCount - 1; j += 2)
         {
             int k = j * _coefCountForOneCountry, k2 = k + _coefCountForOneCountry;
 

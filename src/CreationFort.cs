@@ -171,8 +171,8 @@ public class CreationFort
 		float diamentCaptured = LandscapeFortCtrl.GetDiameter();
 		for (int index = 0; index < _capturedPivotList.Count; ++index)
 		{
-			Vector2 _centerPivot = new Vector2(_capturedPivotList[index].column + 0.5f, _capturedPivotList[index].row + 0.5f);
-			var diamentNew = Vector2.Distance(centerPivot, _centerPivot);
+			Vector2 capturedCenter = new Vector2(_capturedPivotList[index].column + 0.5f, _capturedPivotList[index].row + 0.5f);
+			var diamentNew = Vector2.Distance(centerPivot, capturedCenter);
 			if (diamentCaptured > diamentNew)
 				return true;
 		}

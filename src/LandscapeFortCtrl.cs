@@ -170,15 +170,15 @@ public class LandscapeFortCtrl : LandscapeCtrl, ISystemId {
     }
 
     public static List<GridPoint2> GetPivotsFromAllForts() {
-        List<GridPoint2> forts = new List<GridPoint2>();
+        List<GridPoint2> pivots = new List<GridPoint2>();
         LandscapeCountryCtrl[] countryCtrls = Game.World.CountryCtrls;
         foreach (var country in countryCtrls) {
-            List<LandscapeFortCtrl> forts_ = country.FortCtrls;
-            for (int i = 0; i < forts_.Count; i++) {
-                forts.Add(forts_[i].Pivot);
+            List<LandscapeFortCtrl> countryForts = country.FortCtrls;
+            for (int i = 0; i < countryForts.Count; i++) {
+                pivots.Add(countryForts[i].Pivot);
             }
         }
-        return forts;
+        return pivots;
     }
 
     public static float GetDiameter() {
