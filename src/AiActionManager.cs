@@ -5,7 +5,7 @@ using Random = UnityEngine.Random;
 
 public class AiActionManager
 {
-	static readonly AiProvider[][] ArrayOfAiProviderArray;
+	static readonly AiProvider[][] ProvidersByActionType;
 	static StringBuilder _debugSb;
 
 	static AiActionManager()
@@ -14,20 +14,20 @@ public class AiActionManager
 
 		// The table is indexed by enum value, so the values must run 0 to count-1.
 		int count = Tool.Enum.GetNames<AiActionType>().Length;
-		ArrayOfAiProviderArray = new AiProvider[count][];
-		ArrayOfAiProviderArray[(int)AiActionType.Attack] = actionAiProviders.Attack;
-		ArrayOfAiProviderArray[(int)AiActionType.AttackFort] = actionAiProviders.AttackFort;
-		ArrayOfAiProviderArray[(int)AiActionType.BuildUpgradeFort] = actionAiProviders.BuildUpgradeFort;
-		ArrayOfAiProviderArray[(int)AiActionType.DeclareWar] = actionAiProviders.DeclareWar;
-		ArrayOfAiProviderArray[(int)AiActionType.FarmersToSoldiers] = actionAiProviders.FarmersToSoldiers;
+		ProvidersByActionType = new AiProvider[count][];
+		ProvidersByActionType[(int)AiActionType.Attack] = actionAiProviders.Attack;
+		ProvidersByActionType[(int)AiActionType.AttackFort] = actionAiProviders.AttackFort;
+		ProvidersByActionType[(int)AiActionType.BuildUpgradeFort] = actionAiProviders.BuildUpgradeFort;
+		ProvidersByActionType[(int)AiActionType.DeclareWar] = actionAiProviders.DeclareWar;
+		ProvidersByActionType[(int)AiActionType.FarmersToSoldiers] = actionAiProviders.FarmersToSoldiers;
 
 		if (Constants.DEBUG)
 		{
 			for (int i = 0; i < count; i++)
 			{
 				if (!Tool.Enum.IdDefined<AiActionType>(i)) LogUtils.Wtf("not defined " + i);
-				if (ArrayOfAiProviderArray[i] == null) LogUtils.Wtf("nre");
-				else if (ArrayOfAiProviderArray[i].Length == 0)	LogUtils.Wtf("empty");
+				if (ProvidersByActionType[i] == null) LogUtils.Wtf("nre");
+				else if (ProvidersByActionType[i].Length == 0)	LogUtils.Wtf("empty");
 			}
 		}
 	}
@@ -44,7 +44,7 @@ public class AiActionManager
 
 		AiPointsProviderStats pps = GetPps(actionType, country, enemyCountry, addInfo);
 		float[] multiplierOffsetArray = GetMultiplierOffsetArray(actionType, country);
-		AiProvider[] providerArray = ArrayOfAiProviderArray[(int)actionType];
+		AiProvider[] providerArray = ProvidersByActionType[(int)actionType];
 
 		int points = GetPoints(pps, providerArray, multiplierOffsetArray);
 
@@ -63,7 +63,7 @@ public class AiActionManager
 	public int GetActionCount(AiActionType actionType)
 	{
 		// Counts slot 0 too, which the scoring loop skips.
-		return ArrayOfAiProviderArray[(int)actionType].Length;
+		return ProvidersByActionType[(int)actionType].Length;
 	}
 
 	static AiPointsProviderStats GetPps(AiActionType actionType, LandscapeCountryCtrl country, LandscapeCountryCtrl enemyCountry, object addInfo)
