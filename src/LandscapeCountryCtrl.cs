@@ -411,8 +411,8 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
         int killedDefenders;
         for (int i = 0; i < groupList.Count; i++)
         {
-            int attAiLandId = Game.MapCore.GetMapCell(groupList[i].AttackPivot).LandId;
-            if (attAiLandId != groupList[i].DefenderLandId)
+            int pivotLandId = Game.MapCore.GetMapCell(groupList[i].AttackPivot).LandId;
+            if (pivotLandId != groupList[i].DefenderLandId)
             {
                 if (0 != groupList[i].BordersList.Count)
                     LogUtils.Wtf();
@@ -433,7 +433,7 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
 
             // If totalAttackPower is 0 this divides by zero; repulse normally returns before that
             // because the defender is not negative.
-            int power = (int)(defenderPower * ((float)groupList[i].AttackPower / (float)totalAttackPower));
+            int power = (int)(defenderPower * ((float)groupList[i].AttackPower / totalAttackPower));
             killedDefenders = GetKilledDefenderCount(power);
             groupList[i].KillSoldiersBySword(power, killedDefenders);
 
@@ -520,7 +520,7 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
         // marked 1.
         if (Game.MapCore.GetLandId(pos) == LandId)
             // если буффер не проинициализован - LandId будет -1. Отсечет.
-            if (55 == Game.MapCore.GetLandIdFromBufferMap(pos) && false == lst.Contains(pos))
+            if (MapCoreSystem.BUFF_MAP_CLEAR_VALUE == Game.MapCore.GetLandIdFromBufferMap(pos) && false == lst.Contains(pos))
                 lst.Add(pos);
     }
 
@@ -536,39 +536,39 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
             for (int p = 0; p < battleGroup.BordersList[k].Count; p++)
             {
                 pt = battleGroup.BordersList[k][p];
-                if (55 != Game.MapCore.GetLandIdFromBufferMap(pt))
+                if (MapCoreSystem.BUFF_MAP_CLEAR_VALUE != Game.MapCore.GetLandIdFromBufferMap(pt))
                     continue;
 
                 // Тут стандартная волна заполнения
-                var lapisBorderList = Game.Static.ListPool.Pop<GridPoint2>();
-                var lapisCheckList = Game.Static.ListPool.Pop<GridPoint2>();
+                var pocketCells = Game.Static.ListPool.Pop<GridPoint2>();
+                var pocketFront = Game.Static.ListPool.Pop<GridPoint2>();
 
-                lapisCheckList.Add(pt);
-                while (0 != lapisCheckList.Count && 5 >= lapisBorderList.Count)
+                pocketFront.Add(pt);
+                while (0 != pocketFront.Count && 5 >= pocketCells.Count)
                 {
-                    npt = lapisCheckList[0];
-                    lapisBorderList.Add(npt);
+                    npt = pocketFront[0];
+                    pocketCells.Add(npt);
 
-                    AddCrossCellsSafely(lapisCheckList, npt);
+                    AddCrossCellsSafely(pocketFront, npt);
 
-                    for (int extIdx = 0; extIdx < lapisBorderList.Count; extIdx++)
-                        lapisCheckList.Remove(lapisBorderList[extIdx]);
+                    for (int extIdx = 0; extIdx < pocketCells.Count; extIdx++)
+                        pocketFront.Remove(pocketCells[extIdx]);
 
-                    lapisCheckList.Remove(npt);
+                    pocketFront.Remove(npt);
                 }
 
-                Game.Static.ListPool.Push(ref lapisCheckList);
+                Game.Static.ListPool.Push(ref pocketFront);
 
-                if (5 >= lapisBorderList.Count)
+                if (5 >= pocketCells.Count)
                 {
-                    for (int i = 0; i < lapisBorderList.Count; i++)
-                        Game.MapCore.SetLandIdInBufferMap(1, lapisBorderList[i]);
+                    for (int i = 0; i < pocketCells.Count; i++)
+                        Game.MapCore.SetLandIdInBufferMap(1, pocketCells[i]);
 
-                    battleGroup.CapturedCellList.AddRange(lapisBorderList);
-                    CapturedCount += lapisBorderList.Count;
+                    battleGroup.CapturedCellList.AddRange(pocketCells);
+                    CapturedCount += pocketCells.Count;
                 }
 
-                Game.Static.ListPool.Push(ref lapisBorderList);
+                Game.Static.ListPool.Push(ref pocketCells);
             }
         }
     }
@@ -579,7 +579,7 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
         {
             int j = 0;
             while (j < borderList[i].Count)
-                if (55 != Game.MapCore.GetLandIdFromBufferMap(borderList[i][j]))
+                if (MapCoreSystem.BUFF_MAP_CLEAR_VALUE != Game.MapCore.GetLandIdFromBufferMap(borderList[i][j]))
                     borderList[i].RemoveAt(j);
                 else
                     ++j;
@@ -739,14 +739,14 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
                     bool attacked = false;
                     if (enemyFortList.Count > 0)
                     {
-                        var postEnemyFortCtrl = enemyFortList[UnityEngine.Random.Range(0, enemyFortList.Count)];
+                        var targetFortCtrl = enemyFortList[UnityEngine.Random.Range(0, enemyFortList.Count)];
 
-                        var points = Game.Static.AiActionManager.GetPoints(AiActionType.AttackFort, this, landscapeNeighbourCountryCtrl, postEnemyFortCtrl);
+                        var points = Game.Static.AiActionManager.GetPoints(AiActionType.AttackFort, this, landscapeNeighbourCountryCtrl, targetFortCtrl);
                         if (0 < points)
                         {
                             List<GridPoint2> attackFortRequirePointList = new List<GridPoint2>();
                             foreach (var enemyCell in enemyFortCellHashset)
-                                if (postEnemyFortCtrl.InRangeOfAttack(enemyCell))
+                                if (targetFortCtrl.InRangeOfAttack(enemyCell))
                                     attackFortRequirePointList.Add(enemyCell);
 
                             // The score scales free soldiers, so a score of 0.5 with 200 free
@@ -806,10 +806,10 @@ public class LandscapeCountryCtrl : LandscapeLandCtrl
 
                     if (fortUpgradeList.Count > 0)
                     {
-                        var posFort = fortUpgradeList[UnityEngine.Random.Range(0, fortUpgradeList.Count)];
-                        var pointsUpgradeFort = Game.Static.AiActionManager.GetPoints(AiActionType.BuildUpgradeFort, this, null, posFort.GetNeedFarmersToUpgrade());
+                        var upgradeFort = fortUpgradeList[UnityEngine.Random.Range(0, fortUpgradeList.Count)];
+                        var pointsUpgradeFort = Game.Static.AiActionManager.GetPoints(AiActionType.BuildUpgradeFort, this, null, upgradeFort.GetNeedFarmersToUpgrade());
                         if (0 < pointsUpgradeFort)
-                            posFort.StartUpgrading();
+                            upgradeFort.StartUpgrading();
                     }
                 }
             }
