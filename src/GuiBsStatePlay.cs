@@ -192,9 +192,9 @@ public class GuiBsStatePlay : GuiState
 		ShowWindow(DeclarePeaceWindow);
 	}
 
-    public void ShowEconomyStatsWindow(int solders, int farmers, int foodProduction, int starve)
+    public void ShowEconomyStatsWindow(int soldiers, int farmers, int foodProduction, int starve)
     {
-        EconomyStatsWindow.UpdateInfo(solders, farmers, foodProduction, starve);
+        EconomyStatsWindow.UpdateInfo(soldiers, farmers, foodProduction, starve);
         // Shown directly rather than through ShowWindow, so it does not become VisiblePanel and
         // does not block the game buttons.
         EconomyStatsWindow.ShowPanel();

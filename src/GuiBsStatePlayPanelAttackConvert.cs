@@ -14,7 +14,7 @@ public class GuiBsStatePlayPanelAttackConvert : MonoBehaviour
 	private void Awake()
 	{
 		Slider.wholeNumbers = true;
-		Slider.onValueChanged.AddListener(SetSoldersToAttack);
+		Slider.onValueChanged.AddListener(SetSoldiersToAttack);
 	}
 
 	public void UpdateInfo(int soldiersToAttack)
@@ -50,7 +50,7 @@ public class GuiBsStatePlayPanelAttackConvert : MonoBehaviour
 		{
 			float value = Slider.maxValue;
 			Slider.value = value;
-			SetSoldersToAttack(value);
+			SetSoldiersToAttack(value);
 		}
 	}
 
@@ -59,7 +59,7 @@ public class GuiBsStatePlayPanelAttackConvert : MonoBehaviour
 		SendSoldiersValue.text = "(" + SliderValue + ")";
 	}
 	
-	private void SetSoldersToAttack(float value)
+	private void SetSoldiersToAttack(float value)
 	{
 		// wholeNumbers is set in Awake, so the cast has no fraction to drop.
 		SliderValue = (int)value;

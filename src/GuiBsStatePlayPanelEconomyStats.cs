@@ -58,10 +58,10 @@ public class GuiBsStatePlayPanelEconomyStats : GuiPanel {
 	/// Each delta is this turn's change. The bars show the resource moving from current minus delta
 	/// to current.
 	/// </summary>
-	public void UpdateInfo(int solders, int farmers, int foodProduction, int starve) {
+	public void UpdateInfo(int soldiers, int farmers, int foodProduction, int starve) {
 		CountryResources resources = Game.World.Player.Resources;
 
-		Solders.UpdateInfo(solders, GetIcon(solders), resources.Cs_Soldiers, resources.Get_Cs_Soldiers_Max());
+		Solders.UpdateInfo(soldiers, GetIcon(soldiers), resources.Cs_Soldiers, resources.Get_Cs_Soldiers_Max());
 		Farmers.UpdateInfo(farmers, GetIcon(farmers), resources.Get_Cs_Farmers(), resources.Get_Cs_Farmers_Max());
 		Food.UpdateInfo(foodProduction, GetIcon(foodProduction), resources.Cs_Foodstorage, resources.Get_Cs_Foodstorage_Max());
 		UpdateNews(starve);

@@ -267,7 +267,7 @@ public class LandscapeFortCtrl : LandscapeCtrl, ISystemId {
         if (View == null) {
             return;
         }
-        View.RefrehsUpgradingInfo();
+        View.RefreshUpgradingInfo();
     }
 
     public void RefreshModel() {

@@ -75,7 +75,7 @@ public class LandscapeFortView : MonoBehaviour, IPointerClickHandler, IInitializ
         RefreshModel();
         RefreshStars();
         RefreshMission();
-        RefrehsUpgradingInfo();
+        RefreshUpgradingInfo();
         RefreshPower();
         CreateAreaCircle();
         NameLabel.text = fort.OwnerCountry.LandName;
@@ -100,7 +100,7 @@ public class LandscapeFortView : MonoBehaviour, IPointerClickHandler, IInitializ
         HpLabel.text = _fort.Power + "/" + _fort.PowerMax;
     }
 
-    public void RefrehsUpgradingInfo() {
+    public void RefreshUpgradingInfo() {
         // 100 means no build is running, so the progress label is hidden.
         if (_fort.UpgradingInPercent == 100) {
             UpgradingLabel.gameObject.SetActive(false);

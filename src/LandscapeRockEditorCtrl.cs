@@ -138,8 +138,8 @@ public class LandscapeRockEditorCtrl : LandscapeRockCtrl
 		if (Tool.Math.IsFloatZero(GetImageScale()))
 		{
 			// 최초 1회의 경우 새로 만들어 적용한다
-			var initVisiableHalfSize = GridPoint2.GridSize.column >> 2;
-			var sizeScale = initVisiableHalfSize/(float) GetImageSizeByConfig().column;
+			var initVisibleHalfSize = GridPoint2.GridSize.column >> 2;
+			var sizeScale = initVisibleHalfSize/(float) GetImageSizeByConfig().column;
 			SetImageScaleInner(sizeScale);
 			// The inner call has already stored the scale, so this call sees an equal value and
 			// returns false.

@@ -52,8 +52,8 @@ public class MapEditorCameraSelectAndMove : MonoBehaviour {
 		// This is the delta since last frame, because _lastMousePos is only rewritten at the end
 		// of Update.
 		offsetPos = mousePos - _lastMousePos;
-		Vector3 worldMouserPos = _camera.ScreenToWorldPoint( mousePos );
-		MapEditorSceneCtrl.Instance.DisplayMousePos(worldMouserPos);
+		Vector3 worldMousePos = _camera.ScreenToWorldPoint( mousePos );
+		MapEditorSceneCtrl.Instance.DisplayMousePos(worldMousePos);
 
 		if (_lmbPressed) {
 			// Checking the held state too ends the drag even when no Up event was seen this frame.
@@ -63,7 +63,7 @@ public class MapEditorCameraSelectAndMove : MonoBehaviour {
 			} else {
 				if (_attachedRock) {
 					var landscapeRockEditorCtrl = MapEditorSceneCtrl.Instance.GetSelectedRockCtrl();
-					var offset = worldMouserPos - _startMousePos;
+					var offset = worldMousePos - _startMousePos;
 					// The offset is measured from the drag start, not per frame, so rounding never
 					// accumulates; row follows world y and column follows world x.
 					var movedPivot = new Point2Int( Mathf.RoundToInt(_attachedRockPos.row + offset.y), Mathf.RoundToInt(_attachedRockPos.column + offset.x) );

@@ -254,9 +254,9 @@ public class MapEditorGuiEditor : MonoBehaviour {
 		GUILayout.Label("Image rotate");
 		int prevRotate = ctrl.GetImageRotate();
 		string newRotateStr = GUILayout.TextField(prevRotate.ToString());
-		int newRorate;
-		if (!int.TryParse(newRotateStr, out newRorate)) return;
-		if (!ctrl.SetImageRotate(newRorate)) return;
+		int newRotate;
+		if (!int.TryParse(newRotateStr, out newRotate)) return;
+		if (!ctrl.SetImageRotate(newRotate)) return;
 		_mapCore.SetRockCells(ctrl);
 	}
 

@@ -326,7 +326,7 @@ public class MapEditorMapCore : MonoBehaviour
                 }
 
                 var diff = Tool.Convert.GetVector2(info.b) - Tool.Convert.GetVector2(info.a);
-                var postion = Tool.Convert.GetVector2(info.a) + diff*0.5f;
+                var position = Tool.Convert.GetVector2(info.a) + diff*0.5f;
 
                 var countryName2 = Game.Static.GameObjectPool.Pop(prefab, default(Vector3), default(Quaternion));
                 var countryNameTransform2 = countryName2.transform;
@@ -338,7 +338,7 @@ public class MapEditorMapCore : MonoBehaviour
                 // rect is sized ten times the world length because the transform is scaled down by
                 // 0.1.
                 countryName2.GetComponent<UnityEngine.UI.Text>().resizeTextMaxSize = 20*info.stepCount;
-                countryNameTransform2.position = new Vector3(postion.x, postion.y, 0);
+                countryNameTransform2.position = new Vector3(position.x, position.y, 0);
                 countryNameTransform2.rotation = Quaternion.LookRotation(Vector3.forward, diff);
                 // LookRotation points the up axis along the segment. The extra 90 degrees makes
                 // the text run along it instead.
@@ -1154,10 +1154,10 @@ public class MapEditorMapCore : MonoBehaviour
         // Water, when it exists, takes the last slot after all non-empty countries. Its cells are
         // added to that slot only when ownerCount is less than the slot count.
         var waterCount = _waterCells.Count == 0 ? 0 : 1;
-        var ownerCountIcludeWater = ownerCount + waterCount;
+        var ownerCountIncludeWater = ownerCount + waterCount;
 
-        var stackList = new List<GridPoint2>[ownerCountIcludeWater];
-        var cellList = new List<GridPoint2>[ownerCountIcludeWater];
+        var stackList = new List<GridPoint2>[ownerCountIncludeWater];
+        var cellList = new List<GridPoint2>[ownerCountIncludeWater];
 
         var index = 0;
 
@@ -1176,7 +1176,7 @@ public class MapEditorMapCore : MonoBehaviour
             cellList[index].AddRange(_waterCells);
         }
 
-        for (var i = 0; i < ownerCountIcludeWater; i++)
+        for (var i = 0; i < ownerCountIncludeWater; i++)
         {
             stackList[i] = new List<GridPoint2>();
 

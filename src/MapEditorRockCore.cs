@@ -56,12 +56,12 @@ public class MapEditorRockCore : MonoBehaviour
 		this.ClearMapCore();
 		// Stored cells are relative to the grid centre; integer halving puts the centre at (6,4)
 		// for a 13x9 grid.
-		Point2Int worldMapOffest = new Point2Int((int)(GridPoint2.GridSize.row * 0.5f), (int)(GridPoint2.GridSize.column * 0.5f));
+		Point2Int worldMapOffset = new Point2Int((int)(GridPoint2.GridSize.row * 0.5f), (int)(GridPoint2.GridSize.column * 0.5f));
 		for (int cellIndex = 0; cellIndex < this._data.Cells.Length; cellIndex++)
 		{
 			Point2Int cell = new Point2Int(
-                this._data.Cells[cellIndex].row + worldMapOffest.row,
-                this._data.Cells[cellIndex].column + worldMapOffest.column);
+                this._data.Cells[cellIndex].row + worldMapOffset.row,
+                this._data.Cells[cellIndex].column + worldMapOffset.column);
 			if (GridPoint2.InRange(cell.row, cell.column))
 			{
 				this._mapCore[GridPoint2.Get(cell.row, cell.column).index] = ROCK_ID;
@@ -167,7 +167,7 @@ public class MapEditorRockCore : MonoBehaviour
 	/// </summary>
 	public void Export()
 	{
-		Point2Int worldMapOffest = new Point2Int((int)(GridPoint2.GridSize.row * 0.5f), (int)(GridPoint2.GridSize.column * 0.5f));
+		Point2Int worldMapOffset = new Point2Int((int)(GridPoint2.GridSize.row * 0.5f), (int)(GridPoint2.GridSize.column * 0.5f));
         List<Point2Int> cells = new List<Point2Int>();
 		for (int i = 0; i < GridPoint2.GridLength; i++)
         {
@@ -175,7 +175,7 @@ public class MapEditorRockCore : MonoBehaviour
             byte tid = this._mapCore[i];
             if (tid != 55)
             {
-                cells.Add(new Point2Int(gridPoint.row - worldMapOffest.row, gridPoint.column - worldMapOffest.column));
+                cells.Add(new Point2Int(gridPoint.row - worldMapOffset.row, gridPoint.column - worldMapOffset.column));
             }
         }
         this._data.Cells = cells.ToArray();
