@@ -163,14 +163,14 @@ public class GuiBsStatePlayPanelEconomyStats : GuiPanel {
 	#region anim progress
 
 	Coroutine AnimProgressBars() {
-		return StartCoroutine(ProgressBarMove(1.5f, new AnimateProgressBar[] { GuiPlayEcoStatsInfo(Solders), GuiPlayEcoStatsInfo(Farmers), GuiPlayEcoStatsInfo(Food) }));
+		return StartCoroutine(ProgressBarMove(1.5f, new AnimateProgressBar[] { CreateAnimateProgressBar(Solders), CreateAnimateProgressBar(Farmers), CreateAnimateProgressBar(Food) }));
 	}
 
 	/// <summary>
 	/// Picks the bar to animate. A decrease shrinks the Dec bar down to Main, an increase grows
 	/// Main up to Inc, and anything else holds still.
 	/// </summary>
-	AnimateProgressBar GuiPlayEcoStatsInfo(GuiBsStatePlayPanelEconomyStatsInfo stats) {
+	AnimateProgressBar CreateAnimateProgressBar(GuiBsStatePlayPanelEconomyStatsInfo stats) {
 		float main = stats.ProgressBars.ScrollbarMain.size;
 		float plus = stats.ProgressBars.ScrollbarInc.size;
 		float minus = stats.ProgressBars.ScrollbarDec.size;

@@ -66,10 +66,10 @@ public class GuiBsStatePlayPanelManagerWar : MonoBehaviour {
 	/// <summary>
 	/// True when no row exists yet for that land id.
 	/// </summary>
-	bool IsEmpty(int systemId) {
+	bool IsEmpty(int landId) {
 		for (int i = 0; i < _warCountries.Count; i++) {
 			GuiBsStatePlayPanelManagerWarCountry country = _warCountries[i];
-			if (country.DefenderLid == systemId) {
+			if (country.DefenderLid == landId) {
 				return false;
 			}
 		}

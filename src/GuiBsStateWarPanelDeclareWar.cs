@@ -9,8 +9,8 @@ public class GuiBsStateWarPanelDeclareWar : GuiDialogOk
                 {
                     // The declaration is issued for the player with the country and pivot stored
                     // by the last UpdateInfo call.
-                    var developer = Game.World.Player;
-                    developer.Policy.AddDeclareWar(DefenderCsid, IconPivot, false);
+                    var player = Game.World.Player;
+                    player.Policy.AddDeclareWar(DefenderCsid, IconPivot, false);
                     HidePanel();
                 }));
     }

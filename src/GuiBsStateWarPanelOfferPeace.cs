@@ -12,8 +12,8 @@ public class GuiBsStateWarPanelOfferPeace : GuiDialogYesNo
             () => ClickWithBlockCallback(
                 delegate
                 {
-                    var developer = Game.World.Player;
-                    developer.Policy.AddDeclarePeace(DefenderCsid, IconPivot, false);
+                    var player = Game.World.Player;
+                    player.Policy.AddDeclarePeace(DefenderCsid, IconPivot, false);
                     HidePanel();
                 }));
 

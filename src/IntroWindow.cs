@@ -61,17 +61,17 @@ public class IntroWindow : MonoBehaviour
         // remain.
         while (_dataQueue.Count > 0)
         {
-            IntroData workingDialogData = _dataQueue.Dequeue();
-            workingDialogData.SetState(DialogState.Processing);
+            IntroData workingIntroData = _dataQueue.Dequeue();
+            workingIntroData.SetState(DialogState.Processing);
             _forceFinishTyping = false;
 
 
-            _textLabel.text = workingDialogData.Message;
-            ShowBackground(workingDialogData.BackgroundType);
+            _textLabel.text = workingIntroData.Message;
+            ShowBackground(workingIntroData.BackgroundType);
 
 
             //[백그라운드-로딩--!!!]----------------------------------------------------
-            float animTime = workingDialogData.AnimBackgroundStart;
+            float animTime = workingIntroData.AnimBackgroundStart;
             float animTimeValue = animTime;
             while (0 < animTimeValue)
             {
@@ -100,7 +100,7 @@ public class IntroWindow : MonoBehaviour
 
 
             //[텍스트-로딩--!!!]--------------------------------------------------------
-            animTime = workingDialogData.AnimMessageStart;
+            animTime = workingIntroData.AnimMessageStart;
             animTimeValue = animTime;
             while (0 < animTimeValue)
             {
@@ -126,7 +126,7 @@ public class IntroWindow : MonoBehaviour
 
 
             //[시간대기-or-터치대기--!!!]-----------------------------------------------
-            animTime = workingDialogData.Delay;
+            animTime = workingIntroData.Delay;
             // A non-positive Delay means wait for a tap with no timeout.
             if (animTime <= 0)
             {
@@ -153,7 +153,7 @@ public class IntroWindow : MonoBehaviour
 
 
             //[텍스트-로딩--!!!]--------------------------------------------------------
-            animTime = workingDialogData.AnimMessageEnd;
+            animTime = workingIntroData.AnimMessageEnd;
             animTimeValue = animTime;
             while (0 < animTimeValue)
             {
@@ -180,7 +180,7 @@ public class IntroWindow : MonoBehaviour
 
 
             //[백그라운드-로딩--!!!]----------------------------------------------------
-            animTime = workingDialogData.AnimBackgroundEnd;
+            animTime = workingIntroData.AnimBackgroundEnd;
             animTimeValue = animTime;
             while (0 < animTimeValue)
             {
@@ -205,9 +205,9 @@ public class IntroWindow : MonoBehaviour
             //-----------------------------------------------------
 
 
-            workingDialogData.SetState(DialogState.Done);
+            workingIntroData.SetState(DialogState.Done);
             // Invoked without a null check, so every queued item must supply a callback.
-            workingDialogData.DoneCallback();
+            workingIntroData.DoneCallback();
         }
 
         // Runs once the queue drains; the next Show then builds a fresh window.

@@ -18,7 +18,7 @@ public class LandscapeFortView : MonoBehaviour, IPointerClickHandler, IInitializ
     public bool IsBorderColorRed { get; private set; }
 
     private LandscapeFortCtrl _fort;
-    private GameObject _btnUpdateGameObject;
+    private GameObject _btnUpgradeGameObject;
     private DialogData _dialogData;
     private BorderSpline _borderSpline;
 
@@ -33,8 +33,8 @@ public class LandscapeFortView : MonoBehaviour, IPointerClickHandler, IInitializ
         Tool.DataIntegrity.CheckNotNull(UpgradingLabel);
         Tool.DataIntegrity.CheckNotNull(ExclamationMark);
         Tool.DataIntegrity.CheckNotNull(Stars);
-        _btnUpdateGameObject = BtnUpgrade.gameObject;
-        _btnUpdateGameObject.SetActive(false);
+        _btnUpgradeGameObject = BtnUpgrade.gameObject;
+        _btnUpgradeGameObject.SetActive(false);
         SetExclamationMark(false);
     }
 
@@ -61,7 +61,7 @@ public class LandscapeFortView : MonoBehaviour, IPointerClickHandler, IInitializ
         // The upgrade button is shown only for the player's own forts that can upgrade now, and is
         // rechecked every frame.
         if (_fort.OwnerCountry == Game.World.Player && _fort.CanUpgrade()) {
-            if (!_btnUpdateGameObject.activeSelf) {
+            if (!_btnUpgradeGameObject.activeSelf) {
                 BtnUpgrade.gameObject.SetActive(true);
             }
         }

@@ -44,18 +44,18 @@ public class MapClickDrag : MonoBehaviour
         // asked for.
         if (this.IsStatePlay() == false && IsPanelCreation() == false) { return; }
         if (_isDown) { return; }
-        if (_isAligmCamera == false) { return; }
+        if (_isAlignCameraRequested == false) { return; }
 
         _cooldown += Time.deltaTime;
         if (_cooldown < 0.5f) { return; }
         this.ToAlignCamera();
-        _isAligmCamera = false;
+        _isAlignCameraRequested = false;
         _cooldown = 0;
     }
 
-    private void ToAligmCamera()
+    private void RequestAlignCamera()
     {
-        _isAligmCamera = true;
+        _isAlignCameraRequested = true;
         _cooldown = 0;
     }
 
@@ -90,7 +90,7 @@ public class MapClickDrag : MonoBehaviour
 
         _endScreenPosOfMouse = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
         // Dragging out of the camera view ends the drag without a tap and schedules a realign.
-        if (CameraCtrl.Instance.InCamera(_endScreenPosOfMouse) == false) { _isDown = false; _isClick = false; ToAligmCamera(); return; }
+        if (CameraCtrl.Instance.InCamera(_endScreenPosOfMouse) == false) { _isDown = false; _isClick = false; RequestAlignCamera(); return; }
         // The camera is set from where it stood at press time plus the whole mouse offset, so
         // there is no per-frame drift.
         if (this.IsStateSelectCountry() == true || this.IsStatePlay() == true || IsPanelCreation()) { CameraCtrl.Instance.ForceSet(this.GetPosOffsetOfCamera(_startPosOfCamera, _startScreenPosOfMouse, _endScreenPosOfMouse)); }
@@ -110,7 +110,7 @@ public class MapClickDrag : MonoBehaviour
         if (_isClick) { this.OnPointerClick(); }
         _isDown = false;
         _isClick = false;
-        this.ToAligmCamera();
+        this.RequestAlignCamera();
     }
 
     private void OnPointerClick()
@@ -200,7 +200,7 @@ public class MapClickDrag : MonoBehaviour
     private Vector3 _startWorldPoint;
 
 
-    private bool _isAligmCamera;
+    private bool _isAlignCameraRequested;
     private float _cooldown;
 
     /// <summary>

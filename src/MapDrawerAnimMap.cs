@@ -133,11 +133,11 @@ public class MapDrawerAnimMap
         this.DeleteAnimView(animView);
     }
 
-    private void RefreshAnimMap(LandscapeCountryView animViews, AnimateBlock animBlock)
+    private void RefreshAnimMap(LandscapeCountryView animView, AnimateBlock animBlock)
     {
         List<List<Vector2>> polygonList = Tool.Polygon.GetCountryPolygon(_cells, _animKeys, _animKeySize);
         // The mesh is rebuilt from all cells taken so far, not only the new ones.
-        Tool.Mesh.UpdateMesh(animViews.CachedMeshFilter.mesh, "Attacker", polygonList);
+        Tool.Mesh.UpdateMesh(animView.CachedMeshFilter.mesh, "Attacker", polygonList);
 
         for (int i = 0; i < polygonList.Count; i++)
         {

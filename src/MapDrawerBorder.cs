@@ -285,7 +285,7 @@ public class MapDrawerBorder {
         var splineTransformList = new List<Transform>();
 
         for (int i = 0; i < lines.Count; i++) {
-            Line borderLines = lines[i];
+            Line borderLine = lines[i];
             // prefab
             GameObject prefab = Resources.Load<GameObject>(prefabPath);
             // Splines sit at z = -30, behind the dashes at -32.
@@ -295,14 +295,14 @@ public class MapDrawerBorder {
             // Изменение порядка рендериинга сказывается на производительности, так как команда batching будет работать с трудом.
             var geometry = spline.GetComponent<BorderSpline>();
             Tool.DataIntegrity.CheckNotNull(geometry);
-            if (!borderLines.IsCircle) {
+            if (!borderLine.IsCircle) {
                 geometry.ChangeOutlineToFree();
             } else {
                 geometry.ChangeOutlineToLoop();
             }
             // Loop mode closes the outline back to the first cell, free mode leaves both ends
             // open.
-            geometry.UpdateBorderMesh(borderLines.Cells.ToArray());
+            geometry.UpdateBorderMesh(borderLine.Cells.ToArray());
 
             // An empty name keeps whatever name the pooled object already had.
             geometry.CachedTransform.name = name.Length != 0 ? name : geometry.CachedTransform.name;
@@ -317,18 +317,18 @@ public class MapDrawerBorder {
         var dottedLineImageList = new List<Image>();
 
         for (int i = 0; i < borderDottedLine.Lines.Length; i++) {
-            Line borderLines = borderDottedLine.Lines[i];
+            Line borderLine = borderDottedLine.Lines[i];
 
             // Starting at 1 and stepping by 2 places one dash on every other interior cell, so
             // each dash has a cell before and after it; a line of 0 to 2 cells gets no dashes.
-            for (int j = 1; j < borderLines.Cells.Count - 1; j += 2) {
+            for (int j = 1; j < borderLine.Cells.Count - 1; j += 2) {
                 // prefab
                 GameObject prefab = Resources.Load<GameObject>(prefabPath);
-                GameObject dottedLineObject = Game.Static.GameObjectPool.Pop(prefab, (Vector3)borderLines.Cells[j], default(Quaternion));
+                GameObject dottedLineObject = Game.Static.GameObjectPool.Pop(prefab, (Vector3)borderLine.Cells[j], default(Quaternion));
 
                 Transform dottedLineTransform = dottedLineObject.transform;
                 // set rotation
-                dottedLineTransform.rotation = Quaternion.LookRotation(Vector3.forward, (Vector3)(borderLines.Cells[j - 1] - borderLines.Cells[j + 1]));
+                dottedLineTransform.rotation = Quaternion.LookRotation(Vector3.forward, (Vector3)(borderLine.Cells[j - 1] - borderLine.Cells[j + 1]));
                 // Pulls dashes to z = cell z - 32, in front of the splines popped at z = -30, so
                 // they draw over the border line.
                 dottedLineTransform.position += Vector3.forward * -32f;

@@ -425,30 +425,30 @@ public class MapDrawerCountryName {
                     var a      = arrayOfList[i2][j].A;
                     var b      = arrayOfList[i2][j].B;
 
-                    var isLongEnough = false;
+                    var isClearLine = false;
                     // The order of the two tests follows the previous candidate's outcome. Only
                     // the cost changes: either way a pair is kept only if it crosses no border
                     // line and every sample lies on own land.
                     if (isIntersect) {
                         isIntersect = IntersectWithEnemyLand(info, a, b);
                         if (!isIntersect) {
-                            var r2 = IntersectWithOwnLand(lineList, a, b);
-                            if (r2 == false) {
-                                isLongEnough = true;
+                            var intersectsOwnLand = IntersectWithOwnLand(lineList, a, b);
+                            if (intersectsOwnLand == false) {
+                                isClearLine = true;
                             }
                         }
                     }
                     else {
-                        var r2 = IntersectWithOwnLand(lineList, a, b);
-                        if (r2 == false) {
+                        var intersectsOwnLand = IntersectWithOwnLand(lineList, a, b);
+                        if (intersectsOwnLand == false) {
                             isIntersect = IntersectWithEnemyLand(info, a, b);
                             if (!isIntersect) {
-                                isLongEnough = true;
+                                isClearLine = true;
                             }
                         }
                     }
 
-                    if (isLongEnough) {
+                    if (isClearLine) {
                         // A fresh pooled line is taken because every bucket line is returned to
                         // the pool below.
                         _longestLine   = managerOfLine.Pop();
@@ -1000,19 +1000,19 @@ public class MapDrawerCountryName {
         CreateDebugLines(lst, country, col);
     }
 
-    private static void CreateDebugLines(IList<LineV2S> lst, LandscapeLandCtrl info, Color col) {
+    private static void CreateDebugLines(IList<LineV2S> lst, LandscapeLandCtrl country, Color col) {
         for (var i = 0; i < lst.Count; i++) {
             _debugGizmos.CreateLine(
                 col,
                 Tool.Convert.GetVector2(lst[i].A),
                 Tool.Convert.GetVector2(lst[i].B),
-                info.LandId
+                country.LandId
             );
             _debugGizmos.CreateSphere(
                 col,
                 Tool.Convert.GetVector2(lst[i].A),
                 .5f,
-                info.LandId
+                country.LandId
             );
         }
     }

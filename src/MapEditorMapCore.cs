@@ -1119,14 +1119,14 @@ public class MapEditorMapCore : MonoBehaviour
         {
             var neighbour = neighbourList[i];
             var cell = _mapCellArray[neighbour.index];
-            LandscapeCountryCtrl count;
-            cell.TryGetFirstLandscapeCtrl(out count);
+            LandscapeCountryCtrl country;
+            cell.TryGetFirstLandscapeCtrl(out country);
             LandscapeWaterCtrl water;
             cell.TryGetFirstLandscapeCtrl(out water);
 
-            if (count != null)
+            if (country != null)
             {
-                ctrlList.Add(count);
+                ctrlList.Add(country);
                 continue;
             }
 

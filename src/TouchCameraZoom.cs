@@ -81,11 +81,11 @@ public class TouchCameraZoom
     /// Receives the target zoom, not a change. During play it does nothing while the camera is
     /// working, or while a panel other than the creation window is visible.
     /// </summary>
-    private void UpdateCameraZoom(float deltaZoom)
+    private void UpdateCameraZoom(float zoom)
     {
         if (IsStateSelectCountry())
         {
-            CameraCtrl.Instance.ForceSet(deltaZoom);
+            CameraCtrl.Instance.ForceSet(zoom);
         }
         else if (IsStatePlay() || IsPanelCreation())
         {
@@ -93,7 +93,7 @@ public class TouchCameraZoom
             {
                 return;
             }
-            CameraCtrl.Instance.ForceSet(deltaZoom);
+            CameraCtrl.Instance.ForceSet(zoom);
             // The position is recomputed after the new zoom is set.
             CameraCtrl.Instance.ForceSet(CameraCtrl.Instance.GetPositionWithoutBlackScreen());
         }
