@@ -21,12 +21,12 @@ public class GuiBsStatePlayPanelManagerWar : MonoBehaviour {
 		for (int i = 0; i < _warCountries.Count;) {
 			GuiBsStatePlayPanelManagerWarCountry country = _warCountries[i];
 			// A country that no longer exists is dropped before the peace check is run on its id.
-			if (Game.World.IsCountry(country.DefenderLid) == false) {
+			if (Game.World.IsCountry(country.DefenderLandId) == false) {
 				Tool.Builder.DetachAndDestroyGo(country.CachedGameObject);
 				_warCountries.Remove(country);
 				continue;
 			}
-			if (Game.World.Player.Policy.IsRelationPeace(country.DefenderLid) == true) {
+			if (Game.World.Player.Policy.IsRelationPeace(country.DefenderLandId) == true) {
 				Tool.Builder.DetachAndDestroyGo(country.CachedGameObject);
 				_warCountries.Remove(country);
 			} else {
@@ -57,9 +57,9 @@ public class GuiBsStatePlayPanelManagerWar : MonoBehaviour {
 			GameObject prefab = Resources.Load<GameObject>("Prefabs/GuiManagerWarCountry");
 
 			GameObject go = Tool.Builder.CreateChild(Content.transform, prefab);
-			GuiBsStatePlayPanelManagerWarCountry cs = go.GetComponent<GuiBsStatePlayPanelManagerWarCountry>();
-			cs.Init(country);
-			_warCountries.Add(cs);
+			GuiBsStatePlayPanelManagerWarCountry warCountry = go.GetComponent<GuiBsStatePlayPanelManagerWarCountry>();
+			warCountry.Init(country);
+			_warCountries.Add(warCountry);
 		}
 	}
 
@@ -69,7 +69,7 @@ public class GuiBsStatePlayPanelManagerWar : MonoBehaviour {
 	bool IsEmpty(int landId) {
 		for (int i = 0; i < _warCountries.Count; i++) {
 			GuiBsStatePlayPanelManagerWarCountry country = _warCountries[i];
-			if (country.DefenderLid == landId) {
+			if (country.DefenderLandId == landId) {
 				return false;
 			}
 		}

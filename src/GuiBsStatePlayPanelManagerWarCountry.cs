@@ -12,7 +12,7 @@ public class GuiBsStatePlayPanelManagerWarCountry : MonoBehaviour {
 	public GameObject CachedGameObject { get; private set; }
 	public Transform CachedTransform { get; private set; }
 	public RectTransform CachedRectTransform { get; private set; }
-	public int DefenderLid { get; private set; }
+	public int DefenderLandId { get; private set; }
 
 	public Text CountryName;
 
@@ -20,7 +20,7 @@ public class GuiBsStatePlayPanelManagerWarCountry : MonoBehaviour {
 
 	public void Init(LandscapeCountryCtrl country) {
 		_defender = country;
-		DefenderLid = _defender.LandId;
+		DefenderLandId = _defender.LandId;
 
 		CachedGameObject = gameObject;
 
@@ -37,7 +37,7 @@ public class GuiBsStatePlayPanelManagerWarCountry : MonoBehaviour {
 
 	public void UpdateActivityBtn() {
 		// Disabled while a peace offer is pending or while peace is not allowed.
-		BtnDeclarePeace.interactable = Game.World.Player.Policy.IsDeclarePeace(DefenderLid) == false && Game.World.Player.Policy.CanDeclarePeace(DefenderLid);
+		BtnDeclarePeace.interactable = Game.World.Player.Policy.IsDeclarePeace(DefenderLandId) == false && Game.World.Player.Policy.CanDeclarePeace(DefenderLandId);
 	}
 
 	public void UpdateInfo() {
@@ -47,17 +47,17 @@ public class GuiBsStatePlayPanelManagerWarCountry : MonoBehaviour {
 	private void InitListeners() {
 		BtnDeclarePeace.onClick.AddListener(() => {
 			// Checked again on click, because the state can change after the button was enabled.
-			if (!Game.World.Player.Policy.CanDeclarePeace(DefenderLid)) {
+			if (!Game.World.Player.Policy.CanDeclarePeace(DefenderLandId)) {
 				return;
 			}
 
 			// The window position is a border cell of the player if the countries are neighbours,
 			// otherwise one of the defender's.
-			var pos = Game.World.Player.IsNeighbour(DefenderLid)
-				? Game.World.Player.GetRandomBorderCellPosition(DefenderLid)
+			var pos = Game.World.Player.IsNeighbour(DefenderLandId)
+				? Game.World.Player.GetRandomBorderCellPosition(DefenderLandId)
 				: _defender.GetRandomBorderCellPosition();
 			var state = (GuiBsStatePlay)Game.Gui.StateHandler;
-			state.ShowDeclarePeaceWindow(DefenderLid, pos);
+			state.ShowDeclarePeaceWindow(DefenderLandId, pos);
 		});
 	}
 }

@@ -78,12 +78,12 @@ public class InputLogicView : MonoBehaviour
         bool isDirty = false;
         for (int i = 0; i < Input.touchCount; i++)
         {
-            Touch unitTouch = Input.GetTouch(i);
+            Touch touch = Input.GetTouch(i);
             // Indexed by fingerId and only ever grows. New entries start in the Canceled phase.
-            if (unitTouch.fingerId >= Touches.Length)
+            if (touch.fingerId >= Touches.Length)
             {
                 int length = Touches.Length;
-                InputTouchData[] newTouches = new InputTouchData[unitTouch.fingerId + 1];
+                InputTouchData[] newTouches = new InputTouchData[touch.fingerId + 1];
                 Array.Copy(Touches, newTouches, Touches.Length);
                 Touches = newTouches;
                 for (int j = length; j < Touches.Length; j++)
@@ -91,7 +91,7 @@ public class InputLogicView : MonoBehaviour
                     Touches[j] = new InputTouchData(j);
                 }
             }
-            isDirty |= Touches[unitTouch.fingerId].UpdateTouch(unitTouch);
+            isDirty |= Touches[touch.fingerId].UpdateTouch(touch);
         }
         return isDirty;
     }

@@ -45,11 +45,11 @@ public class MapDrawerCountryName {
 
         var lst = Game.World.CountryCtrls;
         foreach (var country in lst) {
-            var namesTransGuo = country.View.NameTransformList;
-            for (var i = 0; i < namesTransGuo.Count; i++) {
-                Game.Static.GameObjectPool.Push(namesTransGuo[i].gameObject);
+            var nameTransforms = country.View.NameTransformList;
+            for (var i = 0; i < nameTransforms.Count; i++) {
+                Game.Static.GameObjectPool.Push(nameTransforms[i].gameObject);
             }
-            namesTransGuo.Clear();
+            nameTransforms.Clear();
         }
     }
 
@@ -141,9 +141,9 @@ public class MapDrawerCountryName {
             }
 
             {
-                var namesTransGuo = country.View.NameTransformList;
-                for (var j = 0; j < namesTransGuo.Count; j++) {
-                    Game.Static.GameObjectPool.Push(namesTransGuo[j].gameObject);
+                var nameTransforms = country.View.NameTransformList;
+                for (var j = 0; j < nameTransforms.Count; j++) {
+                    Game.Static.GameObjectPool.Push(nameTransforms[j].gameObject);
                 }
             }
             country.View.NameTransformList.Clear();

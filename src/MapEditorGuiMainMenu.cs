@@ -27,11 +27,11 @@ public class MapEditorGuiMainMenu : MonoBehaviour
         // game save
         _gameSaveExists = System.IO.File.Exists(Constants.SAVES_FULLNAME);
         // new Editor rock gui
-        var tmp = Constants.Rocks.ROCK_TEXTURE_ARRAY; // ロックの名前
-        _rockContents = new GUIContent[tmp.Length]; // 入れ物を作って
+        var rockNames = Constants.Rocks.ROCK_TEXTURE_ARRAY; // ロックの名前
+        _rockContents = new GUIContent[rockNames.Length]; // 入れ物を作って
         for (var i = 0; i < _rockContents.Length; i++)
         {
-            _rockContents[i] = new GUIContent("Load " + tmp[i]);
+            _rockContents[i] = new GUIContent("Load " + rockNames[i]);
         }
     }
 
