@@ -101,10 +101,10 @@ public class MapEditorGuiEditor : MonoBehaviour {
 					// Rounded and written back as F2, e.g. typing 1.237 shows 1.24.
 					Cursor = new Vector2((float)System.Math.Round(newWidth, 2), Cursor.y);
 					_cursorWidth = Cursor.x.ToString("F2");
-					Transform ttform = MapEditorSceneCtrl.Instance.CameraPaint.PreviewIconRenderer.transform;
-					Vector3 vscale = ttform.localScale;
-					vscale.x = Cursor.x;
-					ttform.localScale = vscale;
+					Transform previewTransform = MapEditorSceneCtrl.Instance.CameraPaint.PreviewIconRenderer.transform;
+					Vector3 previewScale = previewTransform.localScale;
+					previewScale.x = Cursor.x;
+					previewTransform.localScale = previewScale;
 				}
 			}
 			String newCursorHeight = GUILayout.TextField(_cursorHeight);
@@ -113,10 +113,10 @@ public class MapEditorGuiEditor : MonoBehaviour {
 				if (float.TryParse(newCursorHeight, out newHeight)) {
 					Cursor = new Vector2(Cursor.x, (float)System.Math.Round(newHeight, 2));
 					_cursorHeight = Cursor.y.ToString("F2");
-					Transform ttform = MapEditorSceneCtrl.Instance.CameraPaint.PreviewIconRenderer.transform;
-					Vector3 vscale = ttform.localScale;
-					vscale.y = Cursor.y;
-					ttform.localScale = vscale;
+					Transform previewTransform = MapEditorSceneCtrl.Instance.CameraPaint.PreviewIconRenderer.transform;
+					Vector3 previewScale = previewTransform.localScale;
+					previewScale.y = Cursor.y;
+					previewTransform.localScale = previewScale;
 				}
 			}
 		}
@@ -293,10 +293,10 @@ public class MapEditorGuiEditor : MonoBehaviour {
 		if (Cursor == Vector2.zero && float.TryParse(_cursorWidth, out cursorWidth) && float.TryParse(_cursorHeight, out cursorHeight)) {
 			Cursor = new Vector2((float)System.Math.Round(cursorWidth, 2), (float)System.Math.Round(cursorHeight, 2));
 		}
-		Transform ttform = MapEditorSceneCtrl.Instance.CameraPaint.PreviewIconRenderer.transform;
-		Vector3 vscale = ttform.localScale;
-		vscale.x = Cursor.x;
-		vscale.y = Cursor.y;
-		ttform.localScale = vscale;
+		Transform previewTransform = MapEditorSceneCtrl.Instance.CameraPaint.PreviewIconRenderer.transform;
+		Vector3 previewScale = previewTransform.localScale;
+		previewScale.x = Cursor.x;
+		previewScale.y = Cursor.y;
+		previewTransform.localScale = previewScale;
 	}
 }

@@ -134,20 +134,20 @@ public class MapEditorGuiEditorRock : MonoBehaviour {
 		if (_cursorWidth != newCursorWidth && int.TryParse(newCursorWidth, out newWidth) && byte.TryParse(_pixelsPerUnitNew, out npixels)) {
 			Cursor = new Vector2(newWidth * npixels, Cursor.y);
 			_cursorWidth = newCursorWidth;
-			Transform ttform = MapEditorSceneCtrl.Instance.CameraPaint.PreviewIconRenderer.transform;
-			Vector3 vscale = ttform.localScale;
-			vscale.x = Cursor.x;
-			ttform.localScale = vscale;
+			Transform previewTransform = MapEditorSceneCtrl.Instance.CameraPaint.PreviewIconRenderer.transform;
+			Vector3 previewScale = previewTransform.localScale;
+			previewScale.x = Cursor.x;
+			previewTransform.localScale = previewScale;
 		}
 		String newCursorHeight = GUILayout.TextField(_cursorHeight);
 		int newHeight;
 		if (_cursorHeight != newCursorHeight && int.TryParse(newCursorHeight, out newHeight) && byte.TryParse(_pixelsPerUnitNew, out npixels)) {
 			Cursor = new Vector2(Cursor.x, newHeight * npixels);
 			_cursorHeight = newCursorHeight;
-			Transform ttform = MapEditorSceneCtrl.Instance.CameraPaint.PreviewIconRenderer.transform;
-			Vector3 vscale = ttform.localScale;
-			vscale.y = Cursor.y;
-			ttform.localScale = vscale;
+			Transform previewTransform = MapEditorSceneCtrl.Instance.CameraPaint.PreviewIconRenderer.transform;
+			Vector3 previewScale = previewTransform.localScale;
+			previewScale.y = Cursor.y;
+			previewTransform.localScale = previewScale;
 		}
 	}
 
