@@ -125,7 +125,7 @@ public class GuiBsStatePlayPanelGame : GuiPanel {
 		GuiBsStatePlayPanelManager manager = ((GuiBsStatePlay)Game.Gui.StateHandler).ManagerWindow;
 		if (_isActiveManager == true && manager.IsVisible == false) {
 			// Reopens only if it was toggled open before the state was left.
-			manager.DisplayPanel(true); ;
+			manager.DisplayPanel(true);
 		}
 	}
 

@@ -905,7 +905,7 @@ public class MapEditorMapCore : MonoBehaviour
                 var landCount = cellList.Count;
                 var maxFarmers = BalanceCalculator.Country.Get_Cs_Population_Max(landCount, coef);
                 data.SoldierCount = BalanceCalculator.Country.GetStartSoldiers();
-                data.FarmerFreeCount = BalanceCalculator.Country.GetStartFarmers(maxFarmers);;
+                data.FarmerFreeCount = BalanceCalculator.Country.GetStartFarmers(maxFarmers);
                 data.Food = BalanceCalculator.Country.GetStartFood();
                 data.MapLineDataArray = Tool.Country.GetMapLineDataArray(cellList);
                 dataList.Add(data);
