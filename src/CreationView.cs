@@ -107,12 +107,12 @@ public class CreationView : TouchClickDrag
 	
 	public void SetPlaceholderToGreen()
 	{
-		Model.color = new Color(1.000000f, 1.000000f, 1.000000f, 1.000000f);
+		Model.color = Color.white;
 	}
 	
 	public void SetPlaceholderToRed()
 	{
-		Model.color = new Color(1.000000f, 0, 0, 1.000000f);
+		Model.color = Color.red;
 	}
 	
 	public override void OnDrag(UnityEngine.EventSystems.PointerEventData eventData)
