@@ -41,16 +41,16 @@ public class GuiBsStatePlayPanelEconomyStatsInfo : MonoBehaviour {
 	float GetSizeDec(int value) {
 		// If ResultMax is not above ResultFrom, the raw count is used, which the scrollbar clamps
 		// to full.
-		return value < 0 ? ResultMax > ResultFrom ? (float)ResultFrom / (float)ResultMax : (float)ResultFrom : 0f;
+		return value < 0 ? ResultMax > ResultFrom ? (float)ResultFrom / ResultMax : (float)ResultFrom : 0f;
 	}
 
 	float GetSizeInc(int value) {
 		// With max 40 and ResultTo 20, the Inc bar gets size 0.5.
-		return value > 0 ? (float)ResultTo / (float)ResultMax : 0f;
+		return value > 0 ? (float)ResultTo / ResultMax : 0f;
 	}
 
 	float GetSizeMain(int value) {
 		// Main shows the new level when the value falls or stays, and the old level when it rises.
-		return value <= 0 ? ResultMax > ResultFrom ? (float)ResultTo / (float)ResultMax : (float)ResultTo / (float)ResultFrom : (float)ResultFrom / (float)ResultMax;
+		return value <= 0 ? ResultMax > ResultFrom ? (float)ResultTo / ResultMax : (float)ResultTo / ResultFrom : (float)ResultFrom / ResultMax;
 	}
 }

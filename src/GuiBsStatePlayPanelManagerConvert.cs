@@ -50,11 +50,11 @@ public class GuiBsStatePlayPanelManagerConvert : MonoBehaviour {
 		_maxValue = Math.Max(_soldiersMax, _farmersMax);
 		// For example, maxima 10 and 5 give a range of 10, interval 1 for soldiers and 2 for
 		// farmers. A zero max gives interval 0, and that side then always maps to 0.
-		_soldiersInterval = _soldiersMax == 0 ? 0 : (float)_maxValue / (float)_soldiersMax;
-		_farmersInterval = _farmersMax == 0 ? 0 : (float)_maxValue / (float)_farmersMax;
+		_soldiersInterval = _soldiersMax == 0 ? 0 : (float)_maxValue / _soldiersMax;
+		_farmersInterval = _farmersMax == 0 ? 0 : (float)_maxValue / _farmersMax;
 		Slider.minValue = -_maxValue;
 		Slider.maxValue = _maxValue;
-		Slider.value = resources.FarmersToSoldiers > 0 ? _soldiersInterval * -(float)resources.FarmersToSoldiers : _farmersInterval * (float)-resources.FarmersToSoldiers;
+		Slider.value = resources.FarmersToSoldiers > 0 ? _soldiersInterval * -resources.FarmersToSoldiers : _farmersInterval * -resources.FarmersToSoldiers;
 	}
 
 	void SetSoldiersToFarmers(float value) {

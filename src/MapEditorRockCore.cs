@@ -50,7 +50,7 @@ public class MapEditorRockCore : MonoBehaviour
         this._data = configRock;
 		// Grid size is the texture size divided by pixels per unit, rounded up so partial cells
 		// still count. Example: a 100x70 px rock at 8 px per unit gives 13x9 cells.
-		Point2Int mapSize = new Point2Int(Mathf.CeilToInt((float)this._data.RockSize.row / (float)this._data.PixelsPerUnit), Mathf.CeilToInt((float)this._data.RockSize.column / (float)this._data.PixelsPerUnit));
+		Point2Int mapSize = new Point2Int(Mathf.CeilToInt((float)this._data.RockSize.row / this._data.PixelsPerUnit), Mathf.CeilToInt((float)this._data.RockSize.column / this._data.PixelsPerUnit));
 		GridPoint2.InitGrid(mapSize.row, mapSize.column);
 		this._mapCore = new byte[GridPoint2.GridLength];
 		this.ClearMapCore();
@@ -109,8 +109,8 @@ public class MapEditorRockCore : MonoBehaviour
         }
         this._data.PixelsPerUnit = width;
         Point2Int mapSize = new Point2Int(
-            Mathf.CeilToInt((float)(this._data.RockSize.row / (float)this._data.PixelsPerUnit)),
-            Mathf.CeilToInt((float)(this._data.RockSize.column / (float)this._data.PixelsPerUnit)));
+            Mathf.CeilToInt(this._data.RockSize.row / (float)this._data.PixelsPerUnit),
+            Mathf.CeilToInt(this._data.RockSize.column / (float)this._data.PixelsPerUnit));
         // The shared static grid must be cleared before it is re-initialised with the new size.
         GridPoint2.Clear();
         GridPoint2.InitGrid(mapSize.row, mapSize.column);
