@@ -109,9 +109,7 @@ public class GuiBsStatePlayPanelEconomyStats : GuiPanel {
 		// Hold for five seconds of game time, checking the stop flag each frame so hiding cuts the
 		// hold short.
 		while (delay < HOLD_TIME && _isAnimStop == false) {
-			float deltaTime = Game.Time.DeltaTime;
-
-			delay += deltaTime;
+			delay += Game.Time.DeltaTime;
 			yield return null;
 		}
 		if (_isAnimStop == true) {
@@ -152,8 +150,7 @@ public class GuiBsStatePlayPanelEconomyStats : GuiPanel {
 		// the call.
 		while (workingTime < time && _isAnimStop == false) {
 			yield return null;
-			float deltaTime = Game.Time.DeltaTime;
-			workingTime += deltaTime;
+			workingTime += Game.Time.DeltaTime;
 			CanvasGroup.alpha = Mathf.Lerp(from, to, workingTime / time);
 		}
 
@@ -197,8 +194,7 @@ public class GuiBsStatePlayPanelEconomyStats : GuiPanel {
 
 		float workingTime = 0;
 		while (workingTime < time && _isAnimStop == false) {
-			float deltaTime = Game.Time.DeltaTime;
-			workingTime += deltaTime;
+			workingTime += Game.Time.DeltaTime;
 
 			// t can pass 1 on the last frame. Mathf.Lerp clamps it, so the bars end exactly on
 			// their targets.

@@ -110,8 +110,7 @@ public class LandscapeRockEditorCtrl : LandscapeRockCtrl
 		{
 			return new MapLineData[0];
 		}
-		var mapLineDataArray = Country.GetMapLineDataArray(cellList);
-		return mapLineDataArray;
+		return Country.GetMapLineDataArray(cellList);
 	}
 
 	public LandscapeRockData GetData()
