@@ -111,12 +111,12 @@ public class CameraCtrl : MonoBehaviour
     {
         Vector3 cameraPosMax = this.CachedCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height * this.CachedCamera.rect.height, 0));
         Vector3 cameraPosMin = this.CachedCamera.ScreenToWorldPoint(new Vector3(0, 0, 0));
-        bool no = cameraPosMax.y > Game.MapCore.Size.row;
-        bool so = cameraPosMin.y < 0f;
-        bool wo = cameraPosMin.x < 0f;
-        bool eo = cameraPosMax.x > Game.MapCore.Size.column;
-        if ((wo && eo) || (no && so)) LogUtils.Wtf(wo + " " + eo + " " + no + " " + so);
-        return wo || eo || no || so;
+        bool northOut = cameraPosMax.y > Game.MapCore.Size.row;
+        bool southOut = cameraPosMin.y < 0f;
+        bool westOut = cameraPosMin.x < 0f;
+        bool eastOut = cameraPosMax.x > Game.MapCore.Size.column;
+        if ((westOut && eastOut) || (northOut && southOut)) LogUtils.Wtf(westOut + " " + eastOut + " " + northOut + " " + southOut);
+        return westOut || eastOut || northOut || southOut;
     }
     /// <summary>
     /// Returns a position that shifts the view back inside the map. Example: if the left edge is at
@@ -127,27 +127,27 @@ public class CameraCtrl : MonoBehaviour
     {
         Vector3 cameraPosMax = this.CachedCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height * this.CachedCamera.rect.height, 0));
         Vector3 cameraPosMin = this.CachedCamera.ScreenToWorldPoint(new Vector3(0, 0, 0));
-        bool no = cameraPosMax.y > Game.MapCore.Size.row;
-        bool so = cameraPosMin.y < 0f;
-        bool wo = cameraPosMin.x < 0f;
-        bool eo = cameraPosMax.x > Game.MapCore.Size.column;
-        if ((wo && eo) || (no && so)) LogUtils.Wtf();
+        bool northOut = cameraPosMax.y > Game.MapCore.Size.row;
+        bool southOut = cameraPosMin.y < 0f;
+        bool westOut = cameraPosMin.x < 0f;
+        bool eastOut = cameraPosMax.x > Game.MapCore.Size.column;
+        if ((westOut && eastOut) || (northOut && southOut)) LogUtils.Wtf();
         float nextX = this.CachedTransform.position.x;
         float nextY = this.CachedTransform.position.y;
         float nextZ = this.CachedTransform.position.z;
-        if (wo)
+        if (westOut)
         {
             nextX -= cameraPosMin.x;
         }
-        else if (eo)
+        else if (eastOut)
         {
             nextX += Game.MapCore.Size.column - cameraPosMax.x;
         }
-        if (so)
+        if (southOut)
         {
             nextY -= cameraPosMin.y;
         }
-        else if (no)
+        else if (northOut)
         {
             nextY += Game.MapCore.Size.row - cameraPosMax.y;
         }

@@ -21,7 +21,7 @@ public class IntroWindow : MonoBehaviour
     //------------------------------------------------------------------------------
 
     //------------------------------------------------------------------------------
-    private bool _forceFinishTyping;
+    private bool _isTapped;
     //------------------------------------------------------------------------------
 
     private GameObject _visibleBackground;
@@ -41,7 +41,7 @@ public class IntroWindow : MonoBehaviour
     {
         if (UnityEngine.Input.GetMouseButtonUp(0))
         {
-            _forceFinishTyping = true;
+            _isTapped = true;
         }
     }
 
@@ -63,7 +63,7 @@ public class IntroWindow : MonoBehaviour
         {
             IntroData workingIntroData = _dataQueue.Dequeue();
             workingIntroData.SetState(DialogState.Processing);
-            _forceFinishTyping = false;
+            _isTapped = false;
 
 
             _textLabel.text = workingIntroData.Message;
@@ -130,7 +130,7 @@ public class IntroWindow : MonoBehaviour
             // A non-positive Delay means wait for a tap with no timeout.
             if (animTime <= 0)
             {
-                while (_forceFinishTyping == false)
+                while (_isTapped == false)
                 {
                     yield return null;
                 }
@@ -139,7 +139,7 @@ public class IntroWindow : MonoBehaviour
             {
                 animTimeValue = animTime;
                 // A tap before this point, even during the fade-ins, ends the wait at once.
-                while (0 < animTimeValue && _forceFinishTyping == false)
+                while (0 < animTimeValue && _isTapped == false)
                 {
                     //[막힘방지-코드--!!!]
                     //--------------------------------

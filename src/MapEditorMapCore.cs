@@ -328,25 +328,25 @@ public class MapEditorMapCore : MonoBehaviour
                 var diff = Tool.Convert.GetVector2(info.b) - Tool.Convert.GetVector2(info.a);
                 var position = Tool.Convert.GetVector2(info.a) + diff*0.5f;
 
-                var countryName2 = Game.Static.GameObjectPool.Pop(prefab, default(Vector3), default(Quaternion));
-                var countryNameTransform2 = countryName2.transform;
-                _nameTransformList.Add(countryNameTransform2);
-                MapEditorSceneCtrl.Instance.CanvasWorldSpace.AddName(countryNameTransform2);
+                var nameLabel = Game.Static.GameObjectPool.Pop(prefab, default(Vector3), default(Quaternion));
+                var nameLabelTransform = nameLabel.transform;
+                _nameTransformList.Add(nameLabelTransform);
+                MapEditorSceneCtrl.Instance.CanvasWorldSpace.AddName(nameLabelTransform);
 
-                countryName2.name = countryName2.GetComponent<Text>().text = countryName;
+                nameLabel.name = nameLabel.GetComponent<Text>().text = countryName;
                 // Font size and rect height both scale with the step count, 20 units per step. The
                 // rect is sized ten times the world length because the transform is scaled down by
                 // 0.1.
-                countryName2.GetComponent<UnityEngine.UI.Text>().resizeTextMaxSize = 20*info.stepCount;
-                countryNameTransform2.position = new Vector3(position.x, position.y, 0);
-                countryNameTransform2.rotation = Quaternion.LookRotation(Vector3.forward, diff);
+                nameLabel.GetComponent<UnityEngine.UI.Text>().resizeTextMaxSize = 20*info.stepCount;
+                nameLabelTransform.position = new Vector3(position.x, position.y, 0);
+                nameLabelTransform.rotation = Quaternion.LookRotation(Vector3.forward, diff);
                 // LookRotation points the up axis along the segment. The extra 90 degrees makes
                 // the text run along it instead.
-                countryNameTransform2.Rotate(Vector3.forward, 90);
-                countryNameTransform2.localScale = Vector3.one*0.1f;
-                countryNameTransform2.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal,
+                nameLabelTransform.Rotate(Vector3.forward, 90);
+                nameLabelTransform.localScale = Vector3.one*0.1f;
+                nameLabelTransform.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal,
                     diff.magnitude*10);
-                countryNameTransform2.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical,
+                nameLabelTransform.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical,
                     info.stepCount*20);
             }
         }
