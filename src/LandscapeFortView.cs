@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityVector2 = UnityEngine.Vector2;
-using UnityVector3 = UnityEngine.Vector3;
 
 public class LandscapeFortView : MonoBehaviour, IPointerClickHandler, IInitializePotentialDragHandler {
     public Image Model;
@@ -137,7 +135,7 @@ public class LandscapeFortView : MonoBehaviour, IPointerClickHandler, IInitializ
             for (int i = 0; i < count; i++) {
                 Transform star = Game.MapDrawer.Icon.CreateStarIcon();
                 star.SetParent(Stars);
-                star.localScale = UnityVector3.one;
+                star.localScale = Vector3.one;
             }
         }
     }
@@ -190,23 +188,23 @@ public class LandscapeFortView : MonoBehaviour, IPointerClickHandler, IInitializ
     /// </summary>
     private void CreateAreaCircle() {
         Transform center = Tool.Builder.CreateChild(CachedTransform).transform;
-        center.localPosition = UnityVector3.right*_fort.Radius;
+        center.localPosition = Vector3.right*_fort.Radius;
 
-        UnityVector2[] posArray = new UnityVector2[36];
+        Vector2[] posArray = new Vector2[36];
         for (int i = 0; i < posArray.Length; i++) {
-            CachedTransform.Rotate(UnityVector3.forward, 10);
+            CachedTransform.Rotate(Vector3.forward, 10);
             posArray[i] = center.position;
         }
         Tool.Builder.DetachAndDestroyGo(center);
 
         GameObject prefab = Resources.Load<GameObject>("Prefabs/BorderFort");
-        GameObject go = Game.Static.GameObjectPool.Pop(prefab, default(UnityVector3), default(Quaternion));
+        GameObject go = Game.Static.GameObjectPool.Pop(prefab, default(Vector3), default(Quaternion));
         go.transform.SetParent(CachedTransform);
         _borderSpline = go.GetComponent<BorderSpline>();
         Tool.DataIntegrity.CheckNotNull(_borderSpline);
-        UnityVector3 v = _borderSpline.CachedTransform.position;
+        Vector3 v = _borderSpline.CachedTransform.position;
         // Moves the border to a fixed depth in front of the map.
-        _borderSpline.CachedTransform.position = new UnityVector3(v.x, v.y, -31f);
+        _borderSpline.CachedTransform.position = new Vector3(v.x, v.y, -31f);
         _borderSpline.CachedRageSpline.SetOutlineWidth(_fort.Radius * 0.5f);
         _borderSpline.CachedRageSpline.SetOutlineNormalOffset(-_fort.Radius * 0.25f);
         _borderSpline.ChangeOutlineToLoop();
