@@ -10,7 +10,7 @@ public class BorderSpline : MonoBehaviour
     {
         CachedGameObject = this.gameObject;
         CachedTransform = this.transform;
-        CachedRageSpline = GetComponent(typeof(RageSpline)) as RageSpline;
+        CachedRageSpline = GetComponent<RageSpline>();
     }
 
     /// <summary>
