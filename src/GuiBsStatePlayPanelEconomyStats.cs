@@ -58,10 +58,10 @@ public class GuiBsStatePlayPanelEconomyStats : GuiPanel {
 	/// Each delta is this turn's change. The bars show the resource moving from current minus delta
 	/// to current.
 	/// </summary>
-	public void UpdateInfo(int solders, int farmers, int foodProduction, int starve) {
+	public void UpdateInfo(int soldiers, int farmers, int foodProduction, int starve) {
 		CountryResources resources = Game.World.Player.Resources;
 
-		Solders.UpdateInfo(solders, GetIcon(solders), resources.Cs_Soldiers, resources.Get_Cs_Soldiers_Max());
+		Solders.UpdateInfo(soldiers, GetIcon(soldiers), resources.Cs_Soldiers, resources.Get_Cs_Soldiers_Max());
 		Farmers.UpdateInfo(farmers, GetIcon(farmers), resources.Get_Cs_Farmers(), resources.Get_Cs_Farmers_Max());
 		Food.UpdateInfo(foodProduction, GetIcon(foodProduction), resources.Cs_Foodstorage, resources.Get_Cs_Foodstorage_Max());
 		UpdateNews(starve);
@@ -109,9 +109,7 @@ public class GuiBsStatePlayPanelEconomyStats : GuiPanel {
 		// Hold for five seconds of game time, checking the stop flag each frame so hiding cuts the
 		// hold short.
 		while (delay < HOLD_TIME && _isAnimStop == false) {
-			float deltaTime = Game.Time.DeltaTime;
-
-			delay += deltaTime;
+			delay += Game.Time.DeltaTime;
 			yield return null;
 		}
 		if (_isAnimStop == true) {
@@ -152,8 +150,7 @@ public class GuiBsStatePlayPanelEconomyStats : GuiPanel {
 		// the call.
 		while (workingTime < time && _isAnimStop == false) {
 			yield return null;
-			float deltaTime = Game.Time.DeltaTime;
-			workingTime += deltaTime;
+			workingTime += Game.Time.DeltaTime;
 			CanvasGroup.alpha = Mathf.Lerp(from, to, workingTime / time);
 		}
 
@@ -163,14 +160,14 @@ public class GuiBsStatePlayPanelEconomyStats : GuiPanel {
 	#region anim progress
 
 	Coroutine AnimProgressBars() {
-		return StartCoroutine(ProgressBarMove(1.5f, new AnimateProgressBar[] { GuiPlayEcoStatsInfo(Solders), GuiPlayEcoStatsInfo(Farmers), GuiPlayEcoStatsInfo(Food) }));
+		return StartCoroutine(ProgressBarMove(1.5f, new AnimateProgressBar[] { CreateAnimateProgressBar(Solders), CreateAnimateProgressBar(Farmers), CreateAnimateProgressBar(Food) }));
 	}
 
 	/// <summary>
 	/// Picks the bar to animate. A decrease shrinks the Dec bar down to Main, an increase grows
 	/// Main up to Inc, and anything else holds still.
 	/// </summary>
-	AnimateProgressBar GuiPlayEcoStatsInfo(GuiBsStatePlayPanelEconomyStatsInfo stats) {
+	AnimateProgressBar CreateAnimateProgressBar(GuiBsStatePlayPanelEconomyStatsInfo stats) {
 		float main = stats.ProgressBars.ScrollbarMain.size;
 		float plus = stats.ProgressBars.ScrollbarInc.size;
 		float minus = stats.ProgressBars.ScrollbarDec.size;
@@ -197,8 +194,7 @@ public class GuiBsStatePlayPanelEconomyStats : GuiPanel {
 
 		float workingTime = 0;
 		while (workingTime < time && _isAnimStop == false) {
-			float deltaTime = Game.Time.DeltaTime;
-			workingTime += deltaTime;
+			workingTime += Game.Time.DeltaTime;
 
 			// t can pass 1 on the last frame. Mathf.Lerp clamps it, so the bars end exactly on
 			// their targets.

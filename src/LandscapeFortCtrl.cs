@@ -266,7 +266,7 @@ public class LandscapeFortCtrl : LandscapeCtrl, ISystemId {
         if (View == null) {
             return;
         }
-        View.RefrehsUpgradingInfo();
+        View.RefreshUpgradingInfo();
     }
 
     public void RefreshModel() {

@@ -326,27 +326,27 @@ public class MapEditorMapCore : MonoBehaviour
                 }
 
                 var diff = Tool.Convert.GetVector2(info.b) - Tool.Convert.GetVector2(info.a);
-                var postion = Tool.Convert.GetVector2(info.a) + diff*0.5f;
+                var position = Tool.Convert.GetVector2(info.a) + diff*0.5f;
 
-                var countryName2 = Game.Static.GameObjectPool.Pop(prefab, default(Vector3), default(Quaternion));
-                var countryNameTransform2 = countryName2.transform;
-                _nameTransformList.Add(countryNameTransform2);
-                MapEditorSceneCtrl.Instance.CanvasWorldSpace.AddName(countryNameTransform2);
+                var nameLabel = Game.Static.GameObjectPool.Pop(prefab, default(Vector3), default(Quaternion));
+                var nameLabelTransform = nameLabel.transform;
+                _nameTransformList.Add(nameLabelTransform);
+                MapEditorSceneCtrl.Instance.CanvasWorldSpace.AddName(nameLabelTransform);
 
-                countryName2.name = countryName2.GetComponent<Text>().text = countryName;
+                nameLabel.name = nameLabel.GetComponent<Text>().text = countryName;
                 // Font size and rect height both scale with the step count, 20 units per step. The
                 // rect is sized ten times the world length because the transform is scaled down by
                 // 0.1.
-                countryName2.GetComponent<UnityEngine.UI.Text>().resizeTextMaxSize = 20*info.stepCount;
-                countryNameTransform2.position = new Vector3(postion.x, postion.y, 0);
-                countryNameTransform2.rotation = Quaternion.LookRotation(Vector3.forward, diff);
+                nameLabel.GetComponent<UnityEngine.UI.Text>().resizeTextMaxSize = 20*info.stepCount;
+                nameLabelTransform.position = new Vector3(position.x, position.y, 0);
+                nameLabelTransform.rotation = Quaternion.LookRotation(Vector3.forward, diff);
                 // LookRotation points the up axis along the segment. The extra 90 degrees makes
                 // the text run along it instead.
-                countryNameTransform2.Rotate(Vector3.forward, 90);
-                countryNameTransform2.localScale = Vector3.one*0.1f;
-                countryNameTransform2.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal,
+                nameLabelTransform.Rotate(Vector3.forward, 90);
+                nameLabelTransform.localScale = Vector3.one*0.1f;
+                nameLabelTransform.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal,
                     diff.magnitude*10);
-                countryNameTransform2.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical,
+                nameLabelTransform.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical,
                     info.stepCount*20);
             }
         }
@@ -905,7 +905,7 @@ public class MapEditorMapCore : MonoBehaviour
                 var landCount = cellList.Count;
                 var maxFarmers = BalanceCalculator.Country.Get_Cs_Population_Max(landCount, coef);
                 data.SoldierCount = BalanceCalculator.Country.GetStartSoldiers();
-                data.FarmerFreeCount = BalanceCalculator.Country.GetStartFarmers(maxFarmers);;
+                data.FarmerFreeCount = BalanceCalculator.Country.GetStartFarmers(maxFarmers);
                 data.Food = BalanceCalculator.Country.GetStartFood();
                 data.MapLineDataArray = Tool.Country.GetMapLineDataArray(cellList);
                 dataList.Add(data);
@@ -1119,14 +1119,14 @@ public class MapEditorMapCore : MonoBehaviour
         {
             var neighbour = neighbourList[i];
             var cell = _mapCellArray[neighbour.index];
-            LandscapeCountryCtrl count;
-            cell.TryGetFirstLandscapeCtrl(out count);
+            LandscapeCountryCtrl country;
+            cell.TryGetFirstLandscapeCtrl(out country);
             LandscapeWaterCtrl water;
             cell.TryGetFirstLandscapeCtrl(out water);
 
-            if (count != null)
+            if (country != null)
             {
-                ctrlList.Add(count);
+                ctrlList.Add(country);
                 continue;
             }
 
@@ -1154,10 +1154,10 @@ public class MapEditorMapCore : MonoBehaviour
         // Water, when it exists, takes the last slot after all non-empty countries. Its cells are
         // added to that slot only when ownerCount is less than the slot count.
         var waterCount = _waterCells.Count == 0 ? 0 : 1;
-        var ownerCountIcludeWater = ownerCount + waterCount;
+        var ownerCountIncludeWater = ownerCount + waterCount;
 
-        var stackList = new List<GridPoint2>[ownerCountIcludeWater];
-        var cellList = new List<GridPoint2>[ownerCountIcludeWater];
+        var stackList = new List<GridPoint2>[ownerCountIncludeWater];
+        var cellList = new List<GridPoint2>[ownerCountIncludeWater];
 
         var index = 0;
 
@@ -1176,7 +1176,7 @@ public class MapEditorMapCore : MonoBehaviour
             cellList[index].AddRange(_waterCells);
         }
 
-        for (var i = 0; i < ownerCountIcludeWater; i++)
+        for (var i = 0; i < ownerCountIncludeWater; i++)
         {
             stackList[i] = new List<GridPoint2>();
 

@@ -50,18 +50,18 @@ public class MapEditorRockCore : MonoBehaviour
         this._data = configRock;
 		// Grid size is the texture size divided by pixels per unit, rounded up so partial cells
 		// still count. Example: a 100x70 px rock at 8 px per unit gives 13x9 cells.
-		Point2Int mapSize = new Point2Int(Mathf.CeilToInt((float)this._data.RockSize.row / (float)this._data.PixelsPerUnit), Mathf.CeilToInt((float)this._data.RockSize.column / (float)this._data.PixelsPerUnit));
+		Point2Int mapSize = new Point2Int(Mathf.CeilToInt((float)this._data.RockSize.row / this._data.PixelsPerUnit), Mathf.CeilToInt((float)this._data.RockSize.column / this._data.PixelsPerUnit));
 		GridPoint2.InitGrid(mapSize.row, mapSize.column);
 		this._mapCore = new byte[GridPoint2.GridLength];
 		this.ClearMapCore();
 		// Stored cells are relative to the grid centre; integer halving puts the centre at (6,4)
 		// for a 13x9 grid.
-		Point2Int worldMapOffest = new Point2Int((int)(GridPoint2.GridSize.row * 0.5f), (int)(GridPoint2.GridSize.column * 0.5f));
+		Point2Int worldMapOffset = new Point2Int((int)(GridPoint2.GridSize.row * 0.5f), (int)(GridPoint2.GridSize.column * 0.5f));
 		for (int cellIndex = 0; cellIndex < this._data.Cells.Length; cellIndex++)
 		{
 			Point2Int cell = new Point2Int(
-                this._data.Cells[cellIndex].row + worldMapOffest.row,
-                this._data.Cells[cellIndex].column + worldMapOffest.column);
+                this._data.Cells[cellIndex].row + worldMapOffset.row,
+                this._data.Cells[cellIndex].column + worldMapOffset.column);
 			if (GridPoint2.InRange(cell.row, cell.column))
 			{
 				this._mapCore[GridPoint2.Get(cell.row, cell.column).index] = ROCK_ID;
@@ -109,8 +109,8 @@ public class MapEditorRockCore : MonoBehaviour
         }
         this._data.PixelsPerUnit = width;
         Point2Int mapSize = new Point2Int(
-            Mathf.CeilToInt((float)(this._data.RockSize.row / (float)this._data.PixelsPerUnit)),
-            Mathf.CeilToInt((float)(this._data.RockSize.column / (float)this._data.PixelsPerUnit)));
+            Mathf.CeilToInt(this._data.RockSize.row / (float)this._data.PixelsPerUnit),
+            Mathf.CeilToInt(this._data.RockSize.column / (float)this._data.PixelsPerUnit));
         // The shared static grid must be cleared before it is re-initialised with the new size.
         GridPoint2.Clear();
         GridPoint2.InitGrid(mapSize.row, mapSize.column);
@@ -167,7 +167,7 @@ public class MapEditorRockCore : MonoBehaviour
 	/// </summary>
 	public void Export()
 	{
-		Point2Int worldMapOffest = new Point2Int((int)(GridPoint2.GridSize.row * 0.5f), (int)(GridPoint2.GridSize.column * 0.5f));
+		Point2Int worldMapOffset = new Point2Int((int)(GridPoint2.GridSize.row * 0.5f), (int)(GridPoint2.GridSize.column * 0.5f));
         List<Point2Int> cells = new List<Point2Int>();
 		for (int i = 0; i < GridPoint2.GridLength; i++)
         {
@@ -175,7 +175,7 @@ public class MapEditorRockCore : MonoBehaviour
             byte tid = this._mapCore[i];
             if (tid != 55)
             {
-                cells.Add(new Point2Int(gridPoint.row - worldMapOffest.row, gridPoint.column - worldMapOffest.column));
+                cells.Add(new Point2Int(gridPoint.row - worldMapOffset.row, gridPoint.column - worldMapOffset.column));
             }
         }
         this._data.Cells = cells.ToArray();
