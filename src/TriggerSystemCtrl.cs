@@ -77,14 +77,18 @@ public class TriggerSystemCtrl
     }
 
     /// <summary>
-    /// Throws if data is already loaded; DestroySystem clears it and the lists, so the same
-    /// instance can load again.
+    /// Throws if data is already loaded. DestroySystem clears only Data, so a TickHandler still
+    /// waiting on an action can read the lists; they are cleared here, so the same instance can load again.
     /// </summary>
     public void LoadFromModel(TriggerSystemData systemDataToLoad)
     {
         if (systemDataToLoad == null) throw new ArgumentNullException("systemDataToLoad");
         CheckNoData();
         Data = systemDataToLoad;
+        _conditions = null;
+        _actions = null;
+        _repeats = null;
+        _phases = null;
         CreateTriggers();
     }
 
@@ -92,10 +96,6 @@ public class TriggerSystemCtrl
     {
         CheckDataExist();
         Data = null;
-        _conditions = null;
-        _actions = null;
-        _repeats = null;
-        _phases = null;
     }
 
     public override string ToString()

@@ -117,6 +117,15 @@ public class JobsMenuTests
         var output = Play.Run(null, "click BtnLoadLastGame", "show");
         Assert.Contains("state: PlayerMove", output);
         Assert.Equal(before, Snapshot());
+
+        // Left while mission 1's first message is open, the game closes with no exception.
+        var errors = new StringWriter();
+        var console = Console.Error;
+        Console.SetError(errors);
+        File.Delete(Constants.SAVES_FULLNAME);
+        try { Play.Run("_Main", "click BtnCampaign", "click BtnMission1", "click BtnOptions", "click BtnExitGame"); }
+        finally { Console.SetError(console); }
+        Assert.Equal("", errors.ToString());
     }
 
     [Fact]
